@@ -1,0 +1,10 @@
+using Jalvavik.Fuse.DevComms.Messages;
+
+namespace Jalvavik.Fuse.DevComms.CommunicationLayer
+{
+    public enum UsbCommunicationMode
+    {
+        EndpointWriter,
+        ControlTransfer
+    }
+}

@@ -1,0 +1,14 @@
+namespace Jalvavik.Fuse.DevComms
+{
+    public enum MessageCompilationState
+    {
+        InitialState,
+        NameReceived,
+        AmpReceived,
+        StompReceived,
+        ModReceived,
+        DelayReceived,
+        ReverbReceived,
+        CompleteReceived
+    }
+}

@@ -1,0 +1,10 @@
+namespace Jalvavik.Fuse.DevComms
+{
+    public enum MessageStatus
+    {
+        MessageUnsent,
+        MessageSentOk,
+        MessageSendFailed,
+        MessageIsIncoming
+    }
+}

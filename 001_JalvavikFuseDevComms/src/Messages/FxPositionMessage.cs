@@ -1,0 +1,42 @@
+namespace Jalvavik.Fuse.DevComms.Messages
+{
+    /// <summary>
+    /// Represents fx module position message
+    /// </summary>
+    public class FxPositionMessage : DeviceMessage
+    {
+        public FxPositionMessage()
+            : base(0x1B)
+        {
+            Flags = 1 | 2 | 64 | 128;   //isAckRequired | IsEnd | IsStart                       
+        }
+
+        public FxPositionMessage(byte[] bytes) : base(bytes)
+        {
+        }
+
+        public byte PosStomp
+        {
+            get { return RawBytes[2]; }
+            set { RawBytes[2] = value; }
+        }
+
+        public byte PosMod
+        {
+            get { return RawBytes[3]; }
+            set { RawBytes[3] = value; }
+        }
+
+        public byte PosDly
+        {
+            get { return RawBytes[4]; }
+            set { RawBytes[4] = value; }
+        }
+
+        public byte PosRvb
+        {
+            get { return RawBytes[5]; }
+            set { RawBytes[5] = value; }
+        }
+    }
+}

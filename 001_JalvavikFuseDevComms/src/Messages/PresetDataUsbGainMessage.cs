@@ -1,0 +1,27 @@
+using System;
+
+namespace Jalvavik.Fuse.DevComms.Messages
+{
+	public class PresetDataUsbGainMessage : PresetDataMessage
+	{
+		public PresetDataUsbGainMessage( byte[] bytes )
+			: base( bytes )
+		{
+		}
+
+		public PresetDataUsbGainMessage()
+		{
+			Flags = (byte) 0b000000011;
+			DataType = (GeneralUtil.PresetDataType) GeneralUtil.PresetDataType.FUSE_USB_GAIN;
+			ID = GeneralUtil.ControlID.GENERIC_1X;
+			IsCurrent = true;
+			IsModified = true;
+		}
+
+		public Byte UsbGain
+		{
+			get { return RawBytes[16]; }
+			set { RawBytes[16] = value; }
+		}
+	}
+}

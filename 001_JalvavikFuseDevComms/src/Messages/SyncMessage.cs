@@ -1,0 +1,10 @@
+namespace Jalvavik.Fuse.DevComms.Messages
+{
+	public class SyncMessage : DeviceMessage
+	{
+		public SyncMessage( byte[] bytes )
+			: base( bytes )
+		{
+		}
+	}
+}

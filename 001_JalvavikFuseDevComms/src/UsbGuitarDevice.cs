@@ -1,0 +1,101 @@
+using System;
+using System.IO;
+using System.Collections.Generic;
+using Jalvavik.Fuse.GeneralUtil;
+using Jalvavik.Fuse.DevComms.Messages;
+using Jalvavik.Fuse.PresetLib;
+using Jalvavik.Fuse.Messages.EffectsKnobs;
+using Jalvavik.Fuse.PresetLib.Effects;
+using Jalvavik.Fuse.PresetLib.Effects.Wrappers;
+using NLog;
+using System.Diagnostics;
+using Jalvavik.Fuse.DevComms.Events;
+using Jalvavik.Fuse.DevComms.Exceptions;
+using Jalvavik.Fuse.SoldaTor;
+
+namespace Jalvavik.Fuse.DevComms
+{
+    [DevicePid(32)]
+    [DevicePid(33)]
+    public class UsbGuitarDevice : MustangDevice
+    {
+        public override String DefaultFirmwarePath
+        {
+            get
+            {
+                return GlobalStrings.DEFAULT_FIRMWARE_BASE_PATH + "UsbGuitar" + Path.DirectorySeparatorChar + "UsbGuitar.upd";
+            }
+        }
+
+        private static Logger _logger = LogManager.GetCurrentClassLogger();
+
+        public UsbGuitarDevice(ICommunicationLayer commLayer, short pid)
+            : base(commLayer, pid)
+        {
+            OperationalMode = ConnectionState.Disconnected;
+            ShouldSync = false;
+            if (pid == 32)
+            {
+                OperationalMode = ConnectionState.AudioHID;
+                _logger.Debug(@"Connected to " + this.Name + " in AudioHID mode");
+                this.HandshakeReceived += handleHandshakeReceived;
+                this.PresetDataReceived += handlePresetDataReceived;
+                this.VersionRequestResponseReceived += handleVersionRequestResponseReceived;
+                _commLayer.Init(2, Jalvavik.Fuse.DevComms.CommunicationLayer.UsbCommunicationMode.EndpointWriter);
+                this.SerialNumber = _commLayer.SerialNumber;
+            }
+            else if (pid == 33)
+            {
+                BootHeaderSize = 512;
+                _commLayer.Init(0, Jalvavik.Fuse.DevComms.CommunicationLayer.UsbCommunicationMode.EndpointWriter);
+                this.SerialNumber = _commLayer.SerialNumber;
+                OperationalMode = ConnectionState.MustangFamilyFirmwareUpdateMode;
+                _logger.Debug(@"Connected to " + this.Name + " Boot");
+
+                this.HandshakeReceived += handleHandshakeReceived;
+                this.VersionRequestResponseReceived += handleVersionRequestResponseReceived;
+            }
+
+        }
+
+        public override DeviceCapabilities DeviceCapabilities
+        {
+            get { return DeviceCapabilities.UsbGuitarCapabilities; }
+        }
+
+        public override String Name
+        {
+            get { return DeviceCapabilities.DeviceFirmwareName; }
+        }
+
+        private EventHandler<CurrentPresetEventArgs> UpdatePresetItemEventHandler = delegate { return; };
+        public override event EventHandler<CurrentPresetEventArgs> UpdatePresetItem
+        {
+            add
+            {
+                EventHandler<CurrentPresetEventArgs> threads;
+                EventHandler<CurrentPresetEventArgs> newHandler;
+
+                do
+                {
+                    threads = UpdatePresetItemEventHandler;
+                    newHandler = (EventHandler<CurrentPresetEventArgs>)System.Delegate.Combine(threads, value);
+                }
+                while (threads != System.Threading.Interlocked.CompareExchange<EventHandler<CurrentPresetEventArgs>>(ref UpdatePresetItemEventHandler, newHandler, threads));
+            }
+
+            remove
+            {
+                EventHandler<CurrentPresetEventArgs> threads;
+                EventHandler<CurrentPresetEventArgs> newHandler;
+
+                do
+                {
+                    threads = UpdatePresetItemEventHandler;
+                    newHandler = (EventHandler<CurrentPresetEventArgs>)System.Delegate.Remove(threads, value);
+                }
+                while (threads != System.Threading.Interlocked.CompareExchange<EventHandler<CurrentPresetEventArgs>>(ref UpdatePresetItemEventHandler, newHandler, threads));
+            }
+        }
+    }
+}

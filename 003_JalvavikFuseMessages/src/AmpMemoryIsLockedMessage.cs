@@ -1,0 +1,9 @@
+using System.Runtime.Serialization;
+
+namespace Jalvavik.Fuse.Messages
+{
+    [DataContract]
+    public class AmpMemoryIsLockedMessage : BaseMessage
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Jalvavik.Fuse.Messages.FirmwareUpdate
+{
+  [System.Runtime.Serialization.DataContract]
+  public class NeedFirmwareUpdateMessage : BaseMessage
+  {
+  }
+}

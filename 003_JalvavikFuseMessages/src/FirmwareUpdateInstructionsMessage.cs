@@ -1,0 +1,7 @@
+namespace Jalvavik.Fuse.Messages
+{
+  [System.Runtime.Serialization.DataContract]
+  public class FirmwareUpdateInstructionsMessage : BaseMessage
+  {
+  }
+}

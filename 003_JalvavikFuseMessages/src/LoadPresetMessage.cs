@@ -1,0 +1,12 @@
+using System.Runtime.Serialization;
+using Jalvavik.Fuse.PresetLib;
+
+namespace Jalvavik.Fuse.Messages
+{
+    [DataContract]
+    public class LoadPresetMessage : BaseMessage
+    {
+        [DataMember( Order = 1 )]
+        public Preset Preset { get; set; }
+    }
+}

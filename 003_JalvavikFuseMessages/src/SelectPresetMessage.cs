@@ -1,0 +1,11 @@
+using System.Runtime.Serialization;
+
+namespace Jalvavik.Fuse.Messages
+{
+    [DataContract]
+    public class SelectPresetMessage : BaseMessage
+    {
+        [DataMember( Order = 1 )]
+        public string PathToSelect { get; set; }
+    }
+}

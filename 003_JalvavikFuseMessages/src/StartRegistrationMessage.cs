@@ -1,0 +1,10 @@
+using System.Runtime.Serialization;
+
+namespace Jalvavik.Fuse.Messages
+{
+    [DataContract]
+    public class StartRegistrationMessage : BaseMessage
+    {
+
+    }
+}

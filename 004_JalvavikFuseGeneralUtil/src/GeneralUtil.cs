@@ -1,0 +1,141 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace Jalvavik.Fuse.GeneralUtil
+{
+	[DataContract]
+	public enum ParamTypes
+	{
+		[EnumMember] eFxParmTypeNumericsRsvd = 0,		// Numeric Range Parameters
+		[EnumMember] eFxParmTypePercent,			// 0 - 100
+		[EnumMember] eFxParmTypeDelayTime,			// 0 - 2400 AAD
+		[EnumMember] eFxParmTypeDelayTimePwExt,		// 0 - 2400 mS for PW-Extended delay
+		[EnumMember] eFxParmTypeCmpRatio,			// 0 - 1:1 to 1000:1
+		[EnumMember] eFxParmTypeFreq0810LFO,		// 0.08 Hz to 10 Hz
+		[EnumMember] eFxParmTypeDelayTimeMinMaxFull,	// 60mS to 2400mS - 0mS/3Secs/WithEdgeGuard for PW-Ex Delay Heads 1,2,3
+		[EnumMember] eFxParmTypeDelayTimeMinMaxHalf,	// 30mS to 1200mS - 0mS/1.5Secs/WithEdgeGuard for PW-Ex Delay Heads 1,2,3
+		[EnumMember] eFxParmTypeDelayTimeMinMaxThird,	// 20mS to 800mS - 0mS/1.0Secs/WithEdgeGuard for PW-Ex Delay Heads 1,2,3
+		[EnumMember] eFxParmTypeDelayTimeMinMaxFullT30,	// 60mS to 30Secs - 0mS/30Secs/WithEdgeGuard for PW-Ex Delay Heads 1,2,3
+		[EnumMember] eFxParmTypeDelayTimeMinMaxHalfT30,	// 30mS to 15Secs - 0mS/15Secs/WithEdgeGuard for PW-Ex Delay Heads 1,2,3
+		[EnumMember] eFxParmTypeDelayTimeMinMaxThirdT30,	// 20mS to 10Secs - 0mS/10Secs/WithEdgeGuard for PW-Ex Delay Heads 1,2,3
+		[EnumMember] eFxParmTypePot110,			// 1 - 10 (used for Vibratone Speed)
+		[EnumMember] eFxParmTypePercent5050,		// -50 - 50
+		[EnumMember] eFxParmTypeRateTremolo,		// 0.9 - 26
+		[EnumMember] eFxParmTypeRateVibratone,		// 0.9 - 10.8
+		[EnumMember] eFxParmTypeFreq0810LFOLinear,	// 0.08 Hz to 10 Hz, Linear Scale
+		[EnumMember] eFxParmTypeValBlend,			// 0 - 100%
+		[EnumMember] eFxParmTypePercentPos100100,	// 0 - 100
+		[EnumMember] eFxParmTypePitch2Down2Up,		// Pitch Shift 2 Below to 2 Above
+		[EnumMember] eFxParmTypePitch1Down2Up,		// Pitch Shift  1 Below to 2 Above
+		[EnumMember] eFxParmTypeEnumsBegin = 128,		// Enum Parameters
+		[EnumMember] eFxParmTypeOffOn,				// Off, On
+		[EnumMember] eFxParmTypeLfoPhase,			// 0, 90, 180, 270
+		[EnumMember] eFxParmTypeTimbre,				// Dark, Bright
+		[EnumMember] eFxParmTypeLowHigh,			// Low, High
+		[EnumMember] eFxParmTypeAmpGDECII,			// Amp Green, Brit Red, Rock Orange, Mod Blue, Vin Brown, AC Yellow
+		[EnumMember] eFxParmTypeGateThresh,			// Off, -24 to -72 dB
+		[EnumMember] eFxParmTypePrePostDist,		// Pre, Post Distortion
+		[EnumMember] eFxParmTypeFullDlyMsTime,		// PW-Ex Delay Head 1, 60-2400mS Min/Max Values
+		[EnumMember] eFxParmTypeHalfDlyMsTime,		// PW-Ex Delay Head 2, 30-1200mS Min/Max Values
+		[EnumMember] eFxParmTypeThirdDlyMsTime,		// PW-Ex Delay Head 3, 20-800mS Min/Max Values
+		[EnumMember] eFxParmTypeMultiTapMode,		// MT-Mono, MT-Stereo, Ping-Pong
+		[EnumMember] eFxParmTypeLfoShape,			// Sine, Triangle, Square
+		[EnumMember] eFxParmTypeInteger4,			// 0 - 4 Integer
+		[EnumMember] eFxParmTypeCabSim,				// None, CabSim, 60WN3 B Cab, 60WN3 B Amp, GDECII, Pedalboard, Ultra12
+		[EnumMember] eFxParmTypeSag,				// None, Chord 1, Chord 2
+		[EnumMember] eFxParmTypeLowMax,				// Low, Medium, High, Max
+		[EnumMember] eFxParmTypeMicSim,				// Mic1, Mic2, Mic3, Mic4
+		[EnumMember] eFxParmTypeLowMaxNoOff,		// Low, Medium, High, Max
+		[EnumMember] eFxParmTypeCabSimBronco,		// None, CabSim, 60WN3 B Cab, 60WN3 B Amp, GDECII, Pedalboard, Ultra12, Bronco B
+		[EnumMember] eFxParmTypeLowUltra12,			// Low, Ultra12
+		[EnumMember] eFxParmTypeFilterType,			// LP (Low Pass), HP (High Pass), BP (Band Pass), Notch
+		[EnumMember] eFxParmTypeWahMode,			// Single, Continuous, Tap
+		[EnumMember] eFxParmTypeAcVocPrefilter,		// Instrument, Mic, Percussion
+		[EnumMember] eFxParmTypeDiatonicPitchShift,	// UpFifth (Up a Fifth), DownOctave, UpOctave
+		[EnumMember] eFxParmTypeKey,				// Key C, Key C#, Key D, Key D#, Key E, Key F, Key F#, Key G, Key G#, Key A, Key A#, Key B
+		[EnumMember] eFxParmTypeDiatonicPitchShiftScale,	// MajUp4, MinUp2, Maj, Min, MajDown2, MajDown4
+		[EnumMember] eFxParmTypePrePost,			// PreDly (Pre-Delay), PstDly (Post-Delay)
+		NUM_FX_PARM_TYPES
+	};
+
+	[DataContract]
+	public enum PedalColors
+	{
+		[EnumMember] aquamarine = 0,		// aquamarine
+		[EnumMember] dark_blue,			// dark blue
+		[EnumMember] dark_green,			// dark green
+		[EnumMember] dark_grey,			// dark grey
+		[EnumMember] dark_purple,		// dark purple
+		[EnumMember] dark_red,			// dark vintage red-orangish
+		[EnumMember] light_grey,			// light grey
+		[EnumMember] light_purple,			// light purple (violet) 
+		[EnumMember] lime_green,			// light green - previously classic gold (Klon) but image had to be updated
+		[EnumMember] med_blue,			// medium blue
+		[EnumMember] orange,				// lighter orange - previously vintage yellow (Tone Bender) but image had to be updated
+		[EnumMember] Redorange,			// darker orange - previously vintage orange (Fuzz Face) but image had to be updated
+		[EnumMember] rose_red,			// crimson red - previously black (Compressor) but image had to be updated
+		[EnumMember] violet,				// medium violet blue
+		[EnumMember] yellow,				// bright yellow
+		[EnumMember] yelloworange,	// lightest orange
+		[EnumMember] MAX_PEDAL_COLORS
+	};
+
+	[DataContract]
+	public enum PhraseSamplerButton
+	{
+		[EnumMember] StartStopMedia = 0,
+		[EnumMember] Play = 1,
+		[EnumMember] Record = 2,
+		[EnumMember] Overdub = 3
+	};
+
+	[DataContract]
+	public enum PhraseSamplerState
+	{
+		[EnumMember] Stopped = 0,
+		[EnumMember] Playing = 1,
+		[EnumMember] Recording = 2,
+		[EnumMember] Overdubbing = 3,
+		[EnumMember] PlayingWithOverdubPending = 4,
+		[EnumMember] OverdubbingWithPlayPending = 5,
+		[EnumMember] OverdubbingWithStopPending = 6
+	};
+
+	[DataContract]
+	public enum PresetDataType
+	{
+		[EnumMember] Complete = 0,
+		[EnumMember] Change = 1,
+		[EnumMember] Save = 2,
+		[EnumMember] SaveName = 3,
+		[EnumMember] Name = 4,
+		[EnumMember] Amp = 5,
+		[EnumMember] Stomp = 6,
+		[EnumMember] Mod = 7,
+		[EnumMember] Delay = 8,
+		[EnumMember] Reverb = 9,
+		[EnumMember] ExpPedal = 10,
+		[EnumMember] System = 11,
+		[EnumMember] AmpCompressor = 12,
+		[EnumMember] UsbAudio = 13,
+		[EnumMember] DataFxLoop = 14
+	};
+
+    [DataContract]
+    public enum Tone
+    {
+    	[EnumMember] A = 0,
+    	[EnumMember] ASharp,
+    	[EnumMember] B,
+    	[EnumMember] C,
+    	[EnumMember] CSharp,
+    	[EnumMember] D,
+    	[EnumMember] DSharp,
+    	[EnumMember] E,
+    	[EnumMember] F,
+    	[EnumMember] FSharp,
+    	[EnumMember] G,
+    	[EnumMember] GSharp,
+    	[EnumMember] InvalidNote
+    };
+}
