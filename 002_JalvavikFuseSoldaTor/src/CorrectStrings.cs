@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using GeneralUtil;
+using Jalvavik.Fuse.GeneralUtil;
 
 namespace Jalvavik.Fuse.SoldaTor
 {

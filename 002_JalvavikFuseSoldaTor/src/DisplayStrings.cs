@@ -9,39 +9,39 @@ public class DisplayStrings
     {
         switch (eType)
         {
-            case GeneralUtil.ParamTypes.ePercent:
+            case GeneralUtil.ParamTypes.eFxParmTypePercent:
                 return dispFxParmValPercent(iValue);
-            case GeneralUtil.ParamTypes.ePercent5050:
+            case GeneralUtil.ParamTypes.eFxParmTypePercent5050:
                 return dispFxParmValPercent5050(iValue);
-            case GeneralUtil.ParamTypes.ePercentPos100100:
+            case GeneralUtil.ParamTypes.eFxParmTypePercentPos100100:
                 return dispFxParmValPercentPos100100(iValue);
-            case GeneralUtil.ParamTypes.eDelayTimeMinMaxFull:
+            case GeneralUtil.ParamTypes.eFxParmTypeDelayTimeMinMaxFull:
                 return dispFxParmValDelayTimeMinMaxFull(iValue);
-            case GeneralUtil.ParamTypes.eDelayTimeMinMaxHalf:
+            case GeneralUtil.ParamTypes.eFxParmTypeDelayTimeMinMaxHalf:
                 return dispFxParmValDelayTimeMinMaxHalf(iValue);
-            case GeneralUtil.ParamTypes.eDelayTimeMinMaxThird:
+            case GeneralUtil.ParamTypes.eFxParmTypeDelayTimeMinMaxThird:
                 return dispFxParmValDelayTimeMinMaxThird(iValue);
-            case GeneralUtil.ParamTypes.eDelayTimeMinMaxFullT30:
+            case GeneralUtil.ParamTypes.eFxParmTypeDelayTimeMinMaxFullT30:
                 return dispFxParmValDelayTimeMinMaxFullT30(iValue);
-            case GeneralUtil.ParamTypes.eDelayTimeMinMaxHalfT30:
+            case GeneralUtil.ParamTypes.eFxParmTypeDelayTimeMinMaxHalfT30:
                 return dispFxParmValDelayTimeMinMaxHalfT30(iValue);
-            case GeneralUtil.ParamTypes.eDelayTimeMinMaxThirdT30:
+            case GeneralUtil.ParamTypes.eFxParmTypeDelayTimeMinMaxThirdT30:
                 return dispFxParmValDelayTimeMinMaxThirdT30(iValue);
-            case GeneralUtil.ParamTypes.eDelayTimePwExt:
+            case GeneralUtil.ParamTypes.eFxParmTypeDelayTimePwExt:
                 return dispFxParmValDelayTimePwExt(iValue);
-            case GeneralUtil.ParamTypes.eCmpRatio:
+            case GeneralUtil.ParamTypes.eFxParmTypeCmpRatio:
                 return dispFxParmValCmpRatio(iValue);
-            case GeneralUtil.ParamTypes.eFreq0810LFO:
+            case GeneralUtil.ParamTypes.eFxParmTypeFreq0810LFO:
                 return dispFxParmValFreq0810LFO(iValue);
-            case GeneralUtil.ParamTypes.eFreq0810LFOLinear:
+            case GeneralUtil.ParamTypes.eFxParmTypeFreq0810LFOLinear:
                 return dispFxParmValFreq0810LFOLinear(iValue);
-            case GeneralUtil.ParamTypes.eRateTremolo:
+            case GeneralUtil.ParamTypes.eFxParmTypeRateTremolo:
                 return dispFxParmRateTremolo(iValue);
-            case GeneralUtil.ParamTypes.eRateVibratone:
+            case GeneralUtil.ParamTypes.eFxParmTypeRateVibratone:
                 return dispFxParmRateVibratone(iValue);
-            case GeneralUtil.ParamTypes.eBlend:
+            case GeneralUtil.ParamTypes.eFxParmTypeValBlend:
                 return dispFxParmValBlend(iValue);
-            case GeneralUtil.ParamTypes.ePitch2Down2Up:
+            case GeneralUtil.ParamTypes.eFxParmTypePitch2Down2Up:
                 return dispFxParmTypePitch2Down2Up(iValue);
             default:
                 return dispFxParmValPot110(iValue);
@@ -52,11 +52,11 @@ public class DisplayStrings
     {
         switch ((GeneralUtil.ParamTypes)eType)
         {
-            case GeneralUtil.ParamTypes.eDelayTimeMinMaxFull:
+            case GeneralUtil.ParamTypes.eFxParmTypeDelayTimeMinMaxFull:
                 return invFxParmValDelayTimeMinMaxFull(iValue);
-            case GeneralUtil.ParamTypes.eDelayTimeMinMaxHalf:
+            case GeneralUtil.ParamTypes.eFxParmTypeDelayTimeMinMaxHalf:
                 return invFxParmValDelayTimeMinMaxHalf(iValue);
-            case GeneralUtil.ParamTypes.eDelayTimeMinMaxThird:
+            case GeneralUtil.ParamTypes.eFxParmTypeDelayTimeMinMaxThird:
                 return invFxParmValDelayTimeMinMaxThird(iValue);
             default:
                 return 0;
@@ -67,14 +67,14 @@ public class DisplayStrings
     {
         switch ((GeneralUtil.ParamTypes)eType)
         {
-            case GeneralUtil.ParamTypes.eDelayTimeMinMaxFull:
-            case GeneralUtil.ParamTypes.eDelayTimeMinMaxFullT30:
+            case GeneralUtil.ParamTypes.eFxParmTypeDelayTimeMinMaxFull:
+            case GeneralUtil.ParamTypes.eFxParmTypeDelayTimeMinMaxFullT30:
                 return (uint)FXPARM_DLYMINMAX_FULL_MIN;
-            case GeneralUtil.ParamTypes.eDelayTimeMinMaxHalf:
-            case GeneralUtil.ParamTypes.eDelayTimeMinMaxHalfT30:
+            case GeneralUtil.ParamTypes.eFxParmTypeDelayTimeMinMaxHalf:
+            case GeneralUtil.ParamTypes.eFxParmTypeDelayTimeMinMaxHalfT30:
                 return (uint)FXPARM_DLYMINMAX_FULL_MIN;
-            case GeneralUtil.ParamTypes.eDelayTimeMinMaxThird:
-            case GeneralUtil.ParamTypes.eDelayTimeMinMaxThirdT30:
+            case GeneralUtil.ParamTypes.eFxParmTypeDelayTimeMinMaxThird:
+            case GeneralUtil.ParamTypes.eFxParmTypeDelayTimeMinMaxThirdT30:
                 return (uint)FXPARM_DLYMINMAX_FULL_MIN;
             default:
                 return 0u;
@@ -85,14 +85,14 @@ public class DisplayStrings
     {
         switch ((GeneralUtil.ParamTypes)eType)
         {
-            case GeneralUtil.ParamTypes.eDelayTimeMinMaxFull:
-            case GeneralUtil.ParamTypes.eDelayTimeMinMaxFullT30:
+            case GeneralUtil.ParamTypes.eFxParmTypeDelayTimeMinMaxFull:
+            case GeneralUtil.ParamTypes.eFxParmTypeDelayTimeMinMaxFullT30:
                 return (uint)FXPARM_DLYMINMAX_FULL_MAX;
-            case GeneralUtil.ParamTypes.eDelayTimeMinMaxHalf:
-            case GeneralUtil.ParamTypes.eDelayTimeMinMaxHalfT30:
+            case GeneralUtil.ParamTypes.eFxParmTypeDelayTimeMinMaxHalf:
+            case GeneralUtil.ParamTypes.eFxParmTypeDelayTimeMinMaxHalfT30:
                 return (uint)(FXPARM_DLYMINMAX_FULL_MAX / 2);
-            case GeneralUtil.ParamTypes.eDelayTimeMinMaxThird:
-            case GeneralUtil.ParamTypes.eDelayTimeMinMaxThirdT30:
+            case GeneralUtil.ParamTypes.eFxParmTypeDelayTimeMinMaxThird:
+            case GeneralUtil.ParamTypes.eFxParmTypeDelayTimeMinMaxThirdT30:
                 return (uint)(FXPARM_DLYMINMAX_FULL_MAX / 3);
             default:
                 return 0u;
@@ -103,25 +103,25 @@ public class DisplayStrings
     {
         switch (eType)
         {
-            case GeneralUtil.ParamTypes.eEnumSag:
+            case GeneralUtil.ParamTypes.eFxParmTypeSag:
                 return dispEnumCommon(iIndex, ToNameArray(SagStrings), SagStrings.Count);
-            case GeneralUtil.ParamTypes.eEnumOnOff:
+            case GeneralUtil.ParamTypes.eFxParmTypeOffOn:
                 return dispEnumCommon(iIndex, ToNameArray(OnOffStrings), OnOffStrings.Count);
-            case GeneralUtil.ParamTypes.eEnumLfoPhase:
+            case GeneralUtil.ParamTypes.eFxParmTypeLfoPhase:
                 return dispEnumCommon(iIndex, ToNameArray(LfoPhaseStrings), LfoPhaseStrings.Count);
-            case GeneralUtil.ParamTypes.eEnumTimbre:
+            case GeneralUtil.ParamTypes.eFxParmTypeTimbre:
                 return dispEnumCommon(iIndex, ToNameArray(TimbreStrings), TimbreStrings.Count);
-            case GeneralUtil.ParamTypes.eEnumLowHigh:
+            case GeneralUtil.ParamTypes.eFxParmTypeLowHigh:
                 return dispEnumCommon(iIndex, ToNameArray(LowHighStrings), LowHighStrings.Count);
-            case GeneralUtil.ParamTypes.eEnumLowUltra12:
+            case GeneralUtil.ParamTypes.eFxParmTypeLowUltra12:
                 return dispEnumCommon(iIndex, ToNameArray(LowUltra12Strings), LowUltra12Strings.Count);
-            case GeneralUtil.ParamTypes.eEnumFilterType:
+            case GeneralUtil.ParamTypes.eFxParmTypeFilterType:
                 return dispEnumCommon(iIndex, ToNameArray(FilterTypeStrings), FilterTypeStrings.Count);
-            case GeneralUtil.ParamTypes.eEnumWahMode:
+            case GeneralUtil.ParamTypes.eFxParmTypeWahMode:
                 return dispEnumCommon(iIndex, ToNameArray(WahModeStrings), WahModeStrings.Count);
-            case GeneralUtil.ParamTypes.eEnumLowMax:
+            case GeneralUtil.ParamTypes.eFxParmTypeLowMax:
                 return dispEnumCommon(iIndex, ToNameArray(LowMaxStrings), LowMaxStrings.Count);
-            case GeneralUtil.ParamTypes.eEnumLowMaxNoOff:
+            case GeneralUtil.ParamTypes.eFxParmTypeLowMaxNoOff:
             {
                 string[] names = new string[LowMaxNoOffStrings.Count];
                 for (int index = 1; index < LowMaxNoOffStrings.Count; index++)
@@ -130,35 +130,35 @@ public class DisplayStrings
                 }
                 return dispEnumCommon(iIndex, names, LowMaxNoOffStrings.Count);
             }
-            case GeneralUtil.ParamTypes.eEnumAmpGDECII:
+            case GeneralUtil.ParamTypes.eFxParmTypeAmpGDECII:
                 return dispEnumCommon(iIndex, ToNameArray(AmpGDECIIStrings), AmpGDECIIStrings.Count);
-            case GeneralUtil.ParamTypes.eEnumGateThresh:
+            case GeneralUtil.ParamTypes.eFxParmTypeGateThresh:
                 return dispFxParmEnumGateThresh(iIndex);
-            case GeneralUtil.ParamTypes.eEnumPrePost:
+            case GeneralUtil.ParamTypes.eFxParmTypePrePostDist:
                 return dispEnumCommon(iIndex, ToNameArray(PrePostStrings), PrePostStrings.Count);
-            case GeneralUtil.ParamTypes.eEnumDelayTimeFull:
+            case GeneralUtil.ParamTypes.eFxParmTypeFullDlyMsTime:
                 return dispFxParmValDelayTimeMinMaxFull(iIndex);
-            case GeneralUtil.ParamTypes.eEnumDelayTimeHalf:
+            case GeneralUtil.ParamTypes.eFxParmTypeHalfDlyMsTime:
                 return dispFxParmValDelayTimeMinMaxHalf(iIndex);
-            case GeneralUtil.ParamTypes.eEnumDelayTimeThird:
+            case GeneralUtil.ParamTypes.eFxParmTypeThirdDlyMsTime:
                 return dispFxParmValDelayTimeMinMaxThird(iIndex);
-            case GeneralUtil.ParamTypes.eEnumMultiTapMode:
+            case GeneralUtil.ParamTypes.eFxParmTypeMultiTapMode:
                 return dispEnumCommon(iIndex, ToNameArray(MultiTapModeStrings), MultiTapModeStrings.Count);
-            case GeneralUtil.ParamTypes.eEnumLfoShape:
+            case GeneralUtil.ParamTypes.eFxParmTypeLfoShape:
                 return dispEnumCommon(iIndex, ToNameArray(LfoShapeStrings), LfoShapeStrings.Count);
-            case GeneralUtil.ParamTypes.eEnumInteger4:
+            case GeneralUtil.ParamTypes.eFxParmTypeInteger4:
                 return dispFxParmEnumInteger4(iIndex);
-            case GeneralUtil.ParamTypes.eEnumCabSim:
+            case GeneralUtil.ParamTypes.eFxParmTypeCabSim:
                 return dispEnumCommon(iIndex, ToNameArray(CabSimStrings), CabSimStrings.Count);
-            case GeneralUtil.ParamTypes.eEnumMicSim:
+            case GeneralUtil.ParamTypes.eFxParmTypeMicSim:
                 return dispEnumCommon(iIndex, ToNameArray(MicSimStrings), MicSimStrings.Count);
-            case GeneralUtil.ParamTypes.eEnumCabSimBronco:
+            case GeneralUtil.ParamTypes.eFxParmTypeCabSimBronco:
                 return dispEnumCommon(iIndex, ToNameArray(CabSimBroncoStrings), CabSimBroncoStrings.Count);
-            case GeneralUtil.ParamTypes.eEnumDiatonicPitchShift:
+            case GeneralUtil.ParamTypes.eFxParmTypeDiatonicPitchShift:
                 return dispEnumCommon(iIndex, ToNameArray(DiatonicPitchShiftStrings), DiatonicPitchShiftStrings.Count);
-            case GeneralUtil.ParamTypes.eEnumKey:
+            case GeneralUtil.ParamTypes.eFxParmTypeKey:
                 return dispEnumCommon(iIndex, ToNameArray(KeyStrings), KeyStrings.Count);
-            case GeneralUtil.ParamTypes.eEnumDpsScale:
+            case GeneralUtil.ParamTypes.eFxParmTypeDiatonicPitchShiftScale:
                 return dispEnumCommon(iIndex, ToNameArray(DpsScaleStrings), DpsScaleStrings.Count);
             default:
                 return sNone;
@@ -179,55 +179,55 @@ public class DisplayStrings
     {
         switch ((GeneralUtil.ParamTypes)eType)
         {
-            case GeneralUtil.ParamTypes.eEnumSag:
+            case GeneralUtil.ParamTypes.eFxParmTypeSag:
                 return SagStrings.Count;
-            case GeneralUtil.ParamTypes.eEnumOnOff:
+            case GeneralUtil.ParamTypes.eFxParmTypeOffOn:
                 return OnOffStrings.Count;
-            case GeneralUtil.ParamTypes.eEnumLfoPhase:
+            case GeneralUtil.ParamTypes.eFxParmTypeLfoPhase:
                 return LfoPhaseStrings.Count;
-            case GeneralUtil.ParamTypes.eEnumTimbre:
+            case GeneralUtil.ParamTypes.eFxParmTypeTimbre:
                 return TimbreStrings.Count;
-            case GeneralUtil.ParamTypes.eEnumLowHigh:
+            case GeneralUtil.ParamTypes.eFxParmTypeLowHigh:
                 return LowHighStrings.Count;
-            case GeneralUtil.ParamTypes.eEnumLowUltra12:
+            case GeneralUtil.ParamTypes.eFxParmTypeLowUltra12:
                 return LowUltra12Strings.Count;
-            case GeneralUtil.ParamTypes.eEnumFilterType:
+            case GeneralUtil.ParamTypes.eFxParmTypeFilterType:
                 return FilterTypeStrings.Count;
-            case GeneralUtil.ParamTypes.eEnumWahMode:
+            case GeneralUtil.ParamTypes.eFxParmTypeWahMode:
                 return WahModeStrings.Count;
-            case GeneralUtil.ParamTypes.eEnumLowMax:
+            case GeneralUtil.ParamTypes.eFxParmTypeLowMax:
                 return LowMaxStrings.Count;
-            case GeneralUtil.ParamTypes.eEnumLowMaxNoOff:
+            case GeneralUtil.ParamTypes.eFxParmTypeLowMaxNoOff:
                 return LowMaxNoOffStrings.Count;
-            case GeneralUtil.ParamTypes.eEnumAmpGDECII:
+            case GeneralUtil.ParamTypes.eFxParmTypeAmpGDECII:
                 return AmpGDECIIStrings.Count;
-            case GeneralUtil.ParamTypes.eEnumGateThresh:
+            case GeneralUtil.ParamTypes.eFxParmTypeGateThresh:
                 return s_sGateThresh.Length;
-            case GeneralUtil.ParamTypes.eEnumPrePost:
+            case GeneralUtil.ParamTypes.eFxParmTypePrePostDist:
                 return PrePostStrings.Count;
-            case GeneralUtil.ParamTypes.eEnumDelayTimeFull:
+            case GeneralUtil.ParamTypes.eFxParmTypeFullDlyMsTime:
                 return s_iFullDlyMsTimeLength;
-            case GeneralUtil.ParamTypes.eEnumDelayTimeHalf:
+            case GeneralUtil.ParamTypes.eFxParmTypeHalfDlyMsTime:
                 return s_iHalfDlyMsTimeLength;
-            case GeneralUtil.ParamTypes.eEnumDelayTimeThird:
+            case GeneralUtil.ParamTypes.eFxParmTypeThirdDlyMsTime:
                 return s_iThirdDlyMsTimeLength;
-            case GeneralUtil.ParamTypes.eEnumMultiTapMode:
+            case GeneralUtil.ParamTypes.eFxParmTypeMultiTapMode:
                 return MultiTapModeStrings.Count;
-            case GeneralUtil.ParamTypes.eEnumLfoShape:
+            case GeneralUtil.ParamTypes.eFxParmTypeLfoShape:
                 return LfoShapeStrings.Count;
-            case GeneralUtil.ParamTypes.eEnumCabSim:
+            case GeneralUtil.ParamTypes.eFxParmTypeCabSim:
                 return CabSimStrings.Count;
-            case GeneralUtil.ParamTypes.eEnumMicSim:
+            case GeneralUtil.ParamTypes.eFxParmTypeMicSim:
                 return MicSimStrings.Count;
-            case GeneralUtil.ParamTypes.eEnumCabSimBronco:
+            case GeneralUtil.ParamTypes.eFxParmTypeCabSimBronco:
                 return CabSimBroncoStrings.Count;
-            case GeneralUtil.ParamTypes.eEnumInteger4:
+            case GeneralUtil.ParamTypes.eFxParmTypeInteger4:
                 return MAX_PARM_INT4;
-            case GeneralUtil.ParamTypes.eEnumDiatonicPitchShift:
+            case GeneralUtil.ParamTypes.eFxParmTypeDiatonicPitchShift:
                 return DiatonicPitchShiftStrings.Count;
-            case GeneralUtil.ParamTypes.eEnumKey:
+            case GeneralUtil.ParamTypes.eFxParmTypeKey:
                 return KeyStrings.Count;
-            case GeneralUtil.ParamTypes.eEnumDpsScale:
+            case GeneralUtil.ParamTypes.eFxParmTypeDiatonicPitchShiftScale:
                 return DpsScaleStrings.Count;
             default:
                 return -1;
@@ -238,32 +238,32 @@ public class DisplayStrings
     {
         switch ((GeneralUtil.ParamTypes)eType)
         {
-            case GeneralUtil.ParamTypes.eEnumDelayTimeFull:
-            case GeneralUtil.ParamTypes.eEnumDelayTimeHalf:
-            case GeneralUtil.ParamTypes.eEnumDelayTimeThird:
+            case GeneralUtil.ParamTypes.eFxParmTypeFullDlyMsTime:
+            case GeneralUtil.ParamTypes.eFxParmTypeHalfDlyMsTime:
+            case GeneralUtil.ParamTypes.eFxParmTypeThirdDlyMsTime:
                 return s_iFullDlyMsTimeMin;
-            case GeneralUtil.ParamTypes.eEnumOnOff:
-            case GeneralUtil.ParamTypes.eEnumLfoPhase:
-            case GeneralUtil.ParamTypes.eEnumTimbre:
-            case GeneralUtil.ParamTypes.eEnumLowHigh:
-            case GeneralUtil.ParamTypes.eEnumAmpGDECII:
-            case GeneralUtil.ParamTypes.eEnumGateThresh:
-            case GeneralUtil.ParamTypes.eEnumPrePost:
-            case GeneralUtil.ParamTypes.eEnumMultiTapMode:
-            case GeneralUtil.ParamTypes.eEnumLfoShape:
-            case GeneralUtil.ParamTypes.eEnumInteger4:
-            case GeneralUtil.ParamTypes.eEnumCabSim:
-            case GeneralUtil.ParamTypes.eEnumSag:
-            case GeneralUtil.ParamTypes.eEnumLowMax:
-            case GeneralUtil.ParamTypes.eEnumMicSim:
-            case GeneralUtil.ParamTypes.eEnumLowMaxNoOff:
-            case GeneralUtil.ParamTypes.eEnumCabSimBronco:
-            case GeneralUtil.ParamTypes.eEnumLowUltra12:
-            case GeneralUtil.ParamTypes.eEnumFilterType:
-            case GeneralUtil.ParamTypes.eEnumWahMode:
-            case GeneralUtil.ParamTypes.eEnumDiatonicPitchShift:
-            case GeneralUtil.ParamTypes.eEnumKey:
-            case GeneralUtil.ParamTypes.eEnumDpsScale:
+            case GeneralUtil.ParamTypes.eFxParmTypeOffOn:
+            case GeneralUtil.ParamTypes.eFxParmTypeLfoPhase:
+            case GeneralUtil.ParamTypes.eFxParmTypeTimbre:
+            case GeneralUtil.ParamTypes.eFxParmTypeLowHigh:
+            case GeneralUtil.ParamTypes.eFxParmTypeAmpGDECII:
+            case GeneralUtil.ParamTypes.eFxParmTypeGateThresh:
+            case GeneralUtil.ParamTypes.eFxParmTypePrePostDist:
+            case GeneralUtil.ParamTypes.eFxParmTypeMultiTapMode:
+            case GeneralUtil.ParamTypes.eFxParmTypeLfoShape:
+            case GeneralUtil.ParamTypes.eFxParmTypeInteger4:
+            case GeneralUtil.ParamTypes.eFxParmTypeCabSim:
+            case GeneralUtil.ParamTypes.eFxParmTypeSag:
+            case GeneralUtil.ParamTypes.eFxParmTypeLowMax:
+            case GeneralUtil.ParamTypes.eFxParmTypeMicSim:
+            case GeneralUtil.ParamTypes.eFxParmTypeLowMaxNoOff:
+            case GeneralUtil.ParamTypes.eFxParmTypeCabSimBronco:
+            case GeneralUtil.ParamTypes.eFxParmTypeLowUltra12:
+            case GeneralUtil.ParamTypes.eFxParmTypeFilterType:
+            case GeneralUtil.ParamTypes.eFxParmTypeWahMode:
+            case GeneralUtil.ParamTypes.eFxParmTypeDiatonicPitchShift:
+            case GeneralUtil.ParamTypes.eFxParmTypeKey:
+            case GeneralUtil.ParamTypes.eFxParmTypeDiatonicPitchShiftScale:
                 return 0;
             default:
                 return -1;

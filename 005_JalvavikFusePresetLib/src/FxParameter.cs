@@ -119,9 +119,9 @@ namespace Jalvavik.Fuse.PresetLib
             {
                 default:
                     return;
-                case ParamTypes.eFullDlyMsTime:
-                case ParamTypes.eHalfDlyMsTime:
-                case ParamTypes.eThirdDlyMsTime:
+                case ParamTypes.eFxParmTypeFullDlyMsTime:
+                case ParamTypes.eFxParmTypeHalfDlyMsTime:
+                case ParamTypes.eFxParmTypeThirdDlyMsTime:
                     min    = FxInfoGDECParmQueryEnumMin(ParameterType);
                     length = FxInfoGDECParmQueryEnumListLength(ParameterType);
                     if (ParameterValue >= min && ParameterValue <= length)
@@ -194,9 +194,9 @@ namespace Jalvavik.Fuse.PresetLib
                 {
                     default:
                         return ParameterValue;
-                    case ParamTypes.eFullDlyMsTime:
-                    case ParamTypes.eHalfDlyMsTime:
-                    case ParamTypes.eThirdDlyMsTime:
+                    case ParamTypes.eFxParmTypeFullDlyMsTime:
+                    case ParamTypes.eFxParmTypeHalfDlyMsTime:
+                    case ParamTypes.eFxParmTypeThirdDlyMsTime:
                         // its a delay type convert it from 16bit to 
                         //    case index value, then case to ms 
                         min      = FxInfoGDECParmQueryEnumMin(ParameterType);
@@ -216,9 +216,9 @@ namespace Jalvavik.Fuse.PresetLib
                 {
                     default:
                         return ParameterValue;
-                    case ParamTypes.eFullDlyMsTime:
-                    case ParamTypes.eHalfDlyMsTime:
-                    case ParamTypes.eThirdDlyMsTime:
+                    case ParamTypes.eFxParmTypeFullDlyMsTime:
+                    case ParamTypes.eFxParmTypeHalfDlyMsTime:
+                    case ParamTypes.eFxParmTypeThirdDlyMsTime:
                         // its a delay type convert it from ms to 16bit
                         min = FxInfoGDECParmQueryEnumMin(ParameterType);
                         length = FxInfoGDECParmQueryEnumListLength(ParameterType) - 1;
@@ -236,18 +236,18 @@ namespace Jalvavik.Fuse.PresetLib
         {
             switch (eType)
             {
-                case ParamTypes.eOnOff:         return DisplayStrings.OnOffStrings.Count;
-                case ParamTypes.eLFOPhase:      return DisplayStrings.LfoPhaseStrings.Count;
-                case ParamTypes.eTimbre:        return DisplayStrings.TimbreStrings.Count;
-                case ParamTypes.eLowHigh:       return DisplayStrings.LowHighStrings.Count;
-                case ParamTypes.eAmpGDECII:     return DisplayStrings.AmpGDECIIStrings.Count;
-                case ParamTypes.eGateThresh:    return DisplayStrings.s_sGateThresh.Length;
-                case ParamTypes.ePrePost:       return DisplayStrings.PrePostStrings.Count;
-                case ParamTypes.eFullDlyMsTime: return DisplayStrings.s_iFullDlyMsTimeLength;
-                case ParamTypes.eHalfDlyMsTime: return DisplayStrings.s_iHalfDlyMsTimeLength;
-                case ParamTypes.eThirdDlyMsTime:return DisplayStrings.s_iThirdDlyMsTimeLength;
-                case ParamTypes.eMultiTapMode:  return DisplayStrings.MultiTapModeStrings.Count;
-                case ParamTypes.eLFOShape:      return DisplayStrings.LfoShapeStrings.Count;
+                case ParamTypes.eFxParmTypeOffOn:         return DisplayStrings.OnOffStrings.Count;
+                case ParamTypes.eFxParmTypeLfoPhase:      return DisplayStrings.LfoPhaseStrings.Count;
+                case ParamTypes.eFxParmTypeTimbre:        return DisplayStrings.TimbreStrings.Count;
+                case ParamTypes.eFxParmTypeLowHigh:       return DisplayStrings.LowHighStrings.Count;
+                case ParamTypes.eFxParmTypeAmpGDECII:     return DisplayStrings.AmpGDECIIStrings.Count;
+                case ParamTypes.eFxParmTypeGateThresh:    return DisplayStrings.s_sGateThresh.Length;
+                case ParamTypes.eFxParmTypePrePostDist:       return DisplayStrings.PrePostStrings.Count;
+                case ParamTypes.eFxParmTypeFullDlyMsTime: return DisplayStrings.s_iFullDlyMsTimeLength;
+                case ParamTypes.eFxParmTypeHalfDlyMsTime: return DisplayStrings.s_iHalfDlyMsTimeLength;
+                case ParamTypes.eFxParmTypeThirdDlyMsTime:return DisplayStrings.s_iThirdDlyMsTimeLength;
+                case ParamTypes.eFxParmTypeMultiTapMode:  return DisplayStrings.MultiTapModeStrings.Count;
+                case ParamTypes.eFxParmTypeLfoShape:      return DisplayStrings.LfoShapeStrings.Count;
                 default:                        return -1;
             }
         }
@@ -256,20 +256,20 @@ namespace Jalvavik.Fuse.PresetLib
         {
             switch (eType)
             {
-                case ParamTypes.eFullDlyMsTime:
-                case ParamTypes.eHalfDlyMsTime:
-                case ParamTypes.eThirdDlyMsTime:
+                case ParamTypes.eFxParmTypeFullDlyMsTime:
+                case ParamTypes.eFxParmTypeHalfDlyMsTime:
+                case ParamTypes.eFxParmTypeThirdDlyMsTime:
                     return DisplayStrings.s_iFullDlyMsTimeMin;
 
-                case ParamTypes.eOnOff:
-                case ParamTypes.eLFOPhase:
-                case ParamTypes.eTimbre:
-                case ParamTypes.eLowHigh:
-                case ParamTypes.eAmpGDECII:   
-                case ParamTypes.eGateThresh:
-                case ParamTypes.ePrePost:
-                case ParamTypes.eMultiTapMode:
-                case ParamTypes.eLFOShape:
+                case ParamTypes.eFxParmTypeOffOn:
+                case ParamTypes.eFxParmTypeLfoPhase:
+                case ParamTypes.eFxParmTypeTimbre:
+                case ParamTypes.eFxParmTypeLowHigh:
+                case ParamTypes.eFxParmTypeAmpGDECII:   
+                case ParamTypes.eFxParmTypeGateThresh:
+                case ParamTypes.eFxParmTypePrePostDist:
+                case ParamTypes.eFxParmTypeMultiTapMode:
+                case ParamTypes.eFxParmTypeLfoShape:
                     return 0;
 
                 default:

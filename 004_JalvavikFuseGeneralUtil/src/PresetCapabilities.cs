@@ -1,0 +1,263 @@
+using System.Linq;
+using System.Runtime.Serialization;
+
+namespace Jalvavik.Fuse.GeneralUtil
+{
+    /// <summary>
+    ///     What the presets of one product hold: its FX database product, its default amp and the optional preset parts.
+    ///     The DeviceCapabilities of each device point at one of these through PresetProductId.
+    /// </summary>
+    [DataContract]
+    public class PresetCapabilities
+    {
+        public static readonly PresetCapabilities MissingCapabilities = new PresetCapabilities()
+        {
+            ProductId = -1,
+            FxDbId = 10,
+            DeviceName = "",
+            PresetFilenamePrefix = "",
+            DefaultAmpId = 0x67,
+            IsMustang = false,
+            IsSuperchamp = false,
+            IsMustangFloor = false,
+            AllowStorageOfBypassState = false,
+            AllowsBypassModeControl = false,
+            HasOrderableFxModules = false,
+            AllowsExpressionPedal = false,
+            AllowsPostAmpDistortion = false,
+            SupportsUsbGainControl = false,
+            SupportsFxBypassLoop = false,
+            SupportsDualExpressionPedals = false
+        };
+
+        public static readonly PresetCapabilities GdecCapabilities = new PresetCapabilities()
+        {
+            ProductId = 1,
+            FxDbId = 10,
+            DeviceName = "G-DEC3",
+            PresetFilenamePrefix = "GD_",
+            DefaultAmpId = 0x67,
+            IsMustang = false,
+            IsSuperchamp = false,
+            IsMustangFloor = false,
+            AllowStorageOfBypassState = false,
+            AllowsBypassModeControl = false,
+            HasOrderableFxModules = false,
+            AllowsExpressionPedal = false,
+            AllowsPostAmpDistortion = false,
+            SupportsUsbGainControl = false,
+            SupportsFxBypassLoop = false,
+            SupportsDualExpressionPedals = false
+        };
+
+        public static readonly PresetCapabilities MustangV1Capabilities = new PresetCapabilities()
+        {
+            ProductId = 2,
+            FxDbId = 1,
+            DeviceName = "Mustang",
+            PresetFilenamePrefix = "MU_",
+            DefaultAmpId = 0x67,
+            IsMustang = true,
+            IsSuperchamp = false,
+            IsMustangFloor = false,
+            AllowStorageOfBypassState = true,
+            AllowsBypassModeControl = false,
+            HasOrderableFxModules = true,
+            AllowsExpressionPedal = true,
+            AllowsPostAmpDistortion = false,
+            SupportsUsbGainControl = false,
+            SupportsFxBypassLoop = false,
+            SupportsDualExpressionPedals = false
+        };
+
+        public static readonly PresetCapabilities MustangV2Capabilities = new PresetCapabilities()
+        {
+            ProductId = 3,
+            FxDbId = 13,
+            DeviceName = "Mustang V2",
+            PresetFilenamePrefix = "M2_",
+            DefaultAmpId = 0x67,
+            IsMustang = true,
+            IsSuperchamp = false,
+            IsMustangFloor = false,
+            AllowStorageOfBypassState = true,
+            AllowsBypassModeControl = true,
+            HasOrderableFxModules = true,
+            AllowsExpressionPedal = true,
+            AllowsPostAmpDistortion = true,
+            SupportsUsbGainControl = false,
+            SupportsFxBypassLoop = false,
+            SupportsDualExpressionPedals = false
+        };
+
+        public static readonly PresetCapabilities MustangFloorCapabilities = new PresetCapabilities()
+        {
+            ProductId = 4,
+            FxDbId = 7,
+            DeviceName = "Mustang Floor",
+            PresetFilenamePrefix = "MF_",
+            DefaultAmpId = 0x67,
+            IsMustang = false,
+            IsSuperchamp = false,
+            IsMustangFloor = true,
+            AllowStorageOfBypassState = true,
+            AllowsBypassModeControl = true,
+            HasOrderableFxModules = true,
+            AllowsExpressionPedal = true,
+            AllowsPostAmpDistortion = true,
+            SupportsUsbGainControl = false,
+            SupportsFxBypassLoop = true,
+            SupportsDualExpressionPedals = true
+        };
+
+        public static readonly PresetCapabilities MustangFloorV2Capabilities = new PresetCapabilities()
+        {
+            ProductId = 5,
+            FxDbId = 7,
+            DeviceName = "Mustang Floor V2",
+            PresetFilenamePrefix = "MF2",
+            DefaultAmpId = 0x67,
+            IsMustang = false,
+            IsSuperchamp = false,
+            IsMustangFloor = true,
+            AllowStorageOfBypassState = true,
+            AllowsBypassModeControl = true,
+            HasOrderableFxModules = true,
+            AllowsExpressionPedal = true,
+            AllowsPostAmpDistortion = true,
+            SupportsUsbGainControl = false,
+            SupportsFxBypassLoop = true,
+            SupportsDualExpressionPedals = true
+        };
+
+        public static readonly PresetCapabilities BroncoCapabilities = new PresetCapabilities()
+        {
+            ProductId = 6,
+            FxDbId = 11,
+            DeviceName = "Bronco",
+            PresetFilenamePrefix = "BR_",
+            DefaultAmpId = 0x9C,
+            IsMustang = false,
+            IsSuperchamp = false,
+            IsMustangFloor = false,
+            AllowStorageOfBypassState = true,
+            AllowsBypassModeControl = false,
+            HasOrderableFxModules = true,
+            AllowsExpressionPedal = false,
+            AllowsPostAmpDistortion = false,
+            SupportsUsbGainControl = false,
+            SupportsFxBypassLoop = false,
+            SupportsDualExpressionPedals = false
+        };
+
+        public static readonly PresetCapabilities SuperChampCapabilities = new PresetCapabilities()
+        {
+            ProductId = 7,
+            FxDbId = 2259,
+            DeviceName = "SuperChampX2",
+            PresetFilenamePrefix = "SC_",
+            DefaultAmpId = 0x67,
+            IsMustang = false,
+            IsSuperchamp = true,
+            IsMustangFloor = false,
+            AllowStorageOfBypassState = false,
+            AllowsBypassModeControl = false,
+            HasOrderableFxModules = false,
+            AllowsExpressionPedal = true,
+            AllowsPostAmpDistortion = false,
+            SupportsUsbGainControl = true,
+            SupportsFxBypassLoop = false,
+            SupportsDualExpressionPedals = false
+        };
+
+        public static readonly PresetCapabilities PassportMiniCapabilities = new PresetCapabilities()
+        {
+            ProductId = 8,
+            FxDbId = 6,
+            DeviceName = "Passport Mini",
+            PresetFilenamePrefix = "PM_",
+            DefaultAmpId = 0x67,
+            IsMustang = false,
+            IsSuperchamp = false,
+            IsMustangFloor = false,
+            AllowStorageOfBypassState = true,
+            AllowsBypassModeControl = false,
+            HasOrderableFxModules = true,
+            AllowsExpressionPedal = false,
+            AllowsPostAmpDistortion = false,
+            SupportsUsbGainControl = false,
+            SupportsFxBypassLoop = false,
+            SupportsDualExpressionPedals = false
+        };
+
+        private static readonly PresetCapabilities[] allCapabilities =
+        {
+            MissingCapabilities, GdecCapabilities, MustangV1Capabilities, MustangV2Capabilities, MustangFloorCapabilities,
+            MustangFloorV2Capabilities, BroncoCapabilities, SuperChampCapabilities, PassportMiniCapabilities
+        };
+
+        /// <summary>
+        ///     Finds the capabilities of a product; null when no product has the id.
+        /// </summary>
+        public static PresetCapabilities LookupByProductId(int productId)
+        {
+            return allCapabilities.FirstOrDefault(c => c.ProductId == productId);
+        }
+
+        /// <summary>
+        ///     The amp that stands in for an amp the FX database of this product does not hold.
+        /// </summary>
+        public ushort GetEquivalentAmp(ushort ampId)
+        {
+            return DefaultAmpId;
+        }
+
+        [DataMember(Order = 1)]
+        public int ProductId { get; set; }
+
+        [DataMember(Order = 2)]
+        public ushort FxDbId { get; set; }
+
+        [DataMember(Order = 3)]
+        public string DeviceName { get; set; }
+
+        [DataMember(Order = 4)]
+        public string PresetFilenamePrefix { get; set; }
+
+        [DataMember(Order = 5)]
+        public ushort DefaultAmpId { get; set; }
+
+        [DataMember(Order = 6)]
+        public bool IsMustang { get; set; }
+
+        [DataMember(Order = 7)]
+        public bool IsSuperchamp { get; set; }
+
+        [DataMember(Order = 8)]
+        public bool IsMustangFloor { get; set; }
+
+        [DataMember(Order = 9)]
+        public bool AllowStorageOfBypassState { get; set; }
+
+        [DataMember(Order = 10)]
+        public bool AllowsBypassModeControl { get; set; }
+
+        [DataMember(Order = 11)]
+        public bool HasOrderableFxModules { get; set; }
+
+        [DataMember(Order = 12)]
+        public bool AllowsExpressionPedal { get; set; }
+
+        [DataMember(Order = 13)]
+        public bool AllowsPostAmpDistortion { get; set; }
+
+        [DataMember(Order = 14)]
+        public bool SupportsUsbGainControl { get; set; }
+
+        [DataMember(Order = 15)]
+        public bool SupportsFxBypassLoop { get; set; }
+
+        [DataMember(Order = 16)]
+        public bool SupportsDualExpressionPedals { get; set; }
+    }
+}
