@@ -296,4 +296,19 @@ namespace Jalvavik.Fuse.GeneralUtil
         [EnumMember] TYPE_Color,
         [EnumMember] TYPE_Alphabet
     };
+
+    [DataContract]
+    public enum FileLocations : byte
+    {
+        [EnumMember] User = 0,
+        [EnumMember] Phrase,
+        [EnumMember] Midi,
+        [EnumMember] Firmware,
+        [EnumMember] UserSD,
+        [EnumMember] PhraseSD,
+        [EnumMember] MidiSD,
+        [EnumMember] Presets,
+        [EnumMember] eFILE_LOCATION_INTERNAL,
+        [EnumMember] eFILE_LOCATION_FUSE
+    };
 }

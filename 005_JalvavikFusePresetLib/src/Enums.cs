@@ -36,3 +36,19 @@ namespace Jalvavik.Fuse.PresetLib {
         AMP_NUM_PARMS
     }
 }
+
+namespace Jalvavik.Fuse.PresetLib {
+    /// <summary>Packet ids (byte 0) of the preset parts the amp sends: an effect module, band track struct and path.</summary>
+    public enum PresetMessageFields : byte {
+        eFX         = GeneralUtil.HIDConstants.HID_CMD_LOAD_FX,
+        eBAND       = GeneralUtil.HIDConstants.HID_CMD_BAND_STRUCT,
+        eBAND_NEW   = GeneralUtil.HIDConstants.HID_CMD_BAND_FILEPATH
+    }
+
+    /// <summary>Packet ids (byte 0) of a .fuse file streamed from the amp.</summary>
+    public enum FuseFileMessageFieldValues : byte {
+        eFILE_START = GeneralUtil.HIDConstants.HID_CMD_FILE_START,
+        eFILE_DATA  = GeneralUtil.HIDConstants.HID_CMD_FILE_DATA,
+        eFILE_END   = GeneralUtil.HIDConstants.HID_CMD_FILE_END
+    }
+}

@@ -44,7 +44,7 @@ namespace Jalvavik.Fuse.PresetLib
             FxDbType = Preset.FindFxDbDocFxType(FxType);
             FxId = ByteMacros.HIDBYTES_PACK16(bp1);
 
-            FXDB.Param[] foundParams = Preset.FxDb.Product[0].GetModuleById(FxDbType).Module
+            FXDB.Param[] foundParams = Preset.FxDb.GetProductById(capabilities.FxDbId).GetModuleById(FxDbType).Module
                 .First(m => m.ID == FxId)
                 .Param;
             NumberOfParameters = foundParams == null ? (byte)0 : (byte)foundParams.Length;

@@ -296,10 +296,10 @@ namespace Jalvavik.Fuse.PresetLib
             Tags = string.Empty;
             JalvavikId = 0;
             Description = string.Empty;
-            StompColor = PedalColors.Color14;
-            ModColor = PedalColors.Color01;
-            DlyColor = PedalColors.Color02;
-            RvbColor = PedalColors.Color10;
+            StompColor = PedalColors.yellow;
+            ModColor = PedalColors.dark_blue;
+            DlyColor = PedalColors.dark_green;
+            RvbColor = PedalColors.orange;
         }
 
 
@@ -373,7 +373,7 @@ namespace Jalvavik.Fuse.PresetLib
                 case ModuleDbType.eHidModType: return ModColor;
                 case ModuleDbType.eHidDlyType: return DlyColor;
                 case ModuleDbType.eHidRvbType: return RvbColor;
-                default: return PedalColors.Color00;
+                default: return PedalColors.aquamarine;
             }
         }
 

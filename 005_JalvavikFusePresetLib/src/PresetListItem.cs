@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 
-using Jalvavik.Fuse.Util;
 
-using SoldaTor.JalvavikStringResources;
 
 namespace Jalvavik.Fuse.PresetLib {
     [DataContract]

@@ -2,9 +2,6 @@ using System;
 using System.Linq;
 using System.Runtime.Serialization;
 
-using Jalvavik.Fuse.Util;
-using Jalvavik.Fuse.PresetLib.Modules;
-using SoldaTor = SoldaTor.JalvavikStringResources; 
 
 namespace Jalvavik.Fuse.PresetLib {
     [DataContract]
