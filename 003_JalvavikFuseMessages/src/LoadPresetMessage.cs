@@ -7,6 +7,6 @@ namespace Jalvavik.Fuse.Messages
     public class LoadPresetMessage : BaseMessage
     {
         [DataMember( Order = 1 )]
-        public Preset Preset { get; set; }
+        public Jalvavik.Fuse.PresetLib.Preset Preset { get; set; }
     }
 }

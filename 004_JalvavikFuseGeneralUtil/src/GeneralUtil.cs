@@ -311,4 +311,67 @@ namespace Jalvavik.Fuse.GeneralUtil
         [EnumMember] eFILE_LOCATION_INTERNAL,
         [EnumMember] eFILE_LOCATION_FUSE
     };
+
+    /// <summary>What a preset packet is for: byte 3 of the preset data packets.</summary>
+    [DataContract]
+    public enum ControlID : byte
+    {
+        [EnumMember] Nil = 0,
+        [EnumMember] GENERIC_1X = 1,
+        [EnumMember] EffectsKnob1 = 2,
+        [EnumMember] EffectsKnob2 = 3,
+        [EnumMember] FixedFX = 4,
+        [EnumMember] Gain = 5,
+        [EnumMember] PedalAssignments = 6,
+        [EnumMember] PresetKnob1 = 7,
+        [EnumMember] PresetKnob2 = 8,
+        [EnumMember] TapTempo = 9,
+        [EnumMember] UnknownID = 0xFF
+    };
+
+    /// <summary>The knob an effect preset belongs to, read from the ControlID byte of its packets.</summary>
+    [DataContract]
+    public enum KnobPosition : byte
+    {
+        [EnumMember] None = ControlID.Nil,
+        [EnumMember] KStart = ControlID.PresetKnob1,
+        [EnumMember] KAction = ControlID.PresetKnob2,
+        [EnumMember] One = ControlID.EffectsKnob1,
+        [EnumMember] Two = ControlID.EffectsKnob2,
+        [EnumMember] KNOB_2 = ControlID.TapTempo,
+        [EnumMember] Volume = ControlID.PresetKnob2
+    };
+
+    /// <summary>The device mode byte of HID_CMD_CHANGE_DEVICE_MODE, as the amp sends it.</summary>
+    [DataContract]
+    public enum DeviceModeEnum : byte
+    {
+    };
+
+    /// <summary>The drive type byte of HID_CMD_DRIVE_STATUS, as the amp sends it.</summary>
+    [DataContract]
+    public enum DeviceDriveType : byte
+    {
+    };
+
+    /// <summary>Status byte of a handshake.</summary>
+    public enum HIDResponseStatus : byte
+    {
+        OK = 0,
+        Failed = 4
+    };
+
+    /// <summary>Byte 3 of a backup / restore packet.</summary>
+    public enum BackupRestoreOperation : byte
+    {
+        Start = 0,
+        Clear,
+        Reset,
+        Backup,
+        Restore,
+        RestoreComplete,
+        End,
+        FactoryRestore,
+        OperationComplete
+    };
 }
