@@ -961,7 +961,7 @@ namespace Jalvavik.Fuse.DevComms
 			try
 			{
 				//if gdecdrive is found and moving to hid, stop msc driver
-				if (Environment.OSVersion.ToString().Contains("Unix") && typeID == HIDSystemTypeID.HID_SYSTEM_TYPE_HID)
+				if (Environment.OSVersion.ToString().Contains("Unix") && typeID == HIDSystemTypeID.HID_SYSTEM_TYPE_USB_AUDIO)
 				{
 					_logger.Debug(Environment.OSVersion);
 
@@ -969,7 +969,7 @@ namespace Jalvavik.Fuse.DevComms
 					EjectGDECDrives();
 				}
 
-				if (typeID == HIDSystemTypeID.HID_SYSTEM_TYPE_HID)
+				if (typeID == HIDSystemTypeID.HID_SYSTEM_TYPE_USB_AUDIO)
 				{
 					_logger.Debug("Switching to HID mode.");
 				}

@@ -114,7 +114,7 @@ namespace Jalvavik.Fuse.DevComms
         public override void SaveFxPresetToAmp(List<FXModule> fxModules, int presetNum, string presetName)
         {
             PresetDataMessage presetMessage = new PresetDataMessage();
-            presetMessage.DataType = PresetDataType.FX1;
+            presetMessage.DataType = PresetDataType.Name;
             presetMessage.Name = presetName;
             presetMessage.ID = ControlID.TapTempo;
             presetMessage.Position = (ushort)presetNum;
@@ -173,7 +173,7 @@ namespace Jalvavik.Fuse.DevComms
                     prs.PresetFilePath = Path.GetFileNameWithoutExtension(file.FullName);
                     prs.PresetNumber = Convert.ToByte(Path.GetFileNameWithoutExtension(file.FullName));
                 }
-                prs.StorageLocation = MediaLocation.Meta;
+                prs.StorageLocation = MediaLocation.Amp;
                 SendPreset(prs);
                 SavePresetToAmp(prs, prs.FuseModule.Name, prs.PresetNumber);
                 _eventHandlerForPresetUpdate(this, new CurrentPresetEventArgs(prs));
@@ -238,7 +238,7 @@ namespace Jalvavik.Fuse.DevComms
         private PresetDataMessage GetSystemSettings(String fileName)
         {
             PresetDataMessage message = new PresetDataMessage();
-            message.DataType = PresetDataType.SystemSettings;
+            message.DataType = PresetDataType.System;
             message.ID = ControlID.Gain;
             message.Position = 0;
             message.IsCurrent = true;

@@ -66,7 +66,7 @@ namespace Jalvavik.Fuse.DevComms
                             .Where(t => t.attrib.Pid == pid)
                             .Select(t => Activator.CreateInstance(t.type, new object[] { layer, pid }) as IDevice).FirstOrDefault();
 
-                        if (device != null && device.OperationalMode != DeviceMode.UnKnown)
+                        if (device != null && device.OperationalMode != ConnectionState.Disconnected)
                         {
                             yield return device;
                         }
@@ -95,7 +95,7 @@ namespace Jalvavik.Fuse.DevComms
                             .Where(t => t.attrib.Pid == pid)
                             .Select(t => Activator.CreateInstance(t.type, new object[] { hidLayer, pid }) as IDevice).FirstOrDefault();
 
-                        if (device != null && device.OperationalMode != DeviceMode.UnKnown)
+                        if (device != null && device.OperationalMode != ConnectionState.Disconnected)
                         {
                             yield return device;
                         }

@@ -1,6 +1,5 @@
 using System;
 using Jalvavik.Fuse.DevComms.Events;
-using Jalvavik.Fuse.DevComms.Exceptions;
 
 namespace Jalvavik.Fuse.DevComms
 {

@@ -143,7 +143,7 @@ namespace Jalvavik.Fuse.DevComms
                     p.PresetNumber = Convert.ToByte(System.IO.Path.GetFileNameWithoutExtension(fi.FullName));
                 }
 
-                p.StorageLocation = MediaLocation.InternalPreset;
+                p.StorageLocation = MediaLocation.Amp;
 
                 SendPreset(p);
 
@@ -179,7 +179,7 @@ namespace Jalvavik.Fuse.DevComms
         private PresetDataMessage GetSystemSettings(String fileName)
         {
             PresetDataMessage pdm = new PresetDataMessage();
-            pdm.DataType = PresetDataType.SystemSettings;
+            pdm.DataType = PresetDataType.System;
             pdm.ID = ControlID.PedalAssignments;
             pdm.Position = 0;
             pdm.IsCurrent=true;

@@ -59,7 +59,7 @@ namespace Jalvavik.Fuse.DevComms
         public override void SaveFxPresetToAmp(List<FXModule> fxModules, int presetNum, string presetName)
         {
             PresetDataMessage msg = new PresetDataMessage();
-            msg.DataType = PresetDataType.FixedFXData;
+            msg.DataType = PresetDataType.Name;
             msg.Name = presetName;
             msg.ID = ControlID.FixedFX;
             msg.Position = (ushort)presetNum;
@@ -126,7 +126,7 @@ namespace Jalvavik.Fuse.DevComms
                     pdata.PresetNumber = Convert.ToByte(Path.GetFileNameWithoutExtension(file.FullName));
                 }
                 
-                pdata.StorageLocation = MediaLocation.Local;
+                pdata.StorageLocation = MediaLocation.Amp;
                 SendPreset(pdata);
                 SavePresetToAmp(pdata, pdata.FuseModule.Name, pdata.PresetNumber);
                 UpdatePresetItem(this, new CurrentPresetEventArgs(pdata));
@@ -194,7 +194,7 @@ namespace Jalvavik.Fuse.DevComms
         private PresetDataMessage GetSystemSettings(string fileName)
         {
                 PresetDataMessage msg = new PresetDataMessage();
-                msg.DataType = PresetDataType.SystemSettings;
+                msg.DataType = PresetDataType.System;
                 msg.ID = ControlID.UnknownID; ;
                 msg.Position = 0;
                 msg.IsCurrent = true;

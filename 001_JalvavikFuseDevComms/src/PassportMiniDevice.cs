@@ -57,7 +57,7 @@ namespace Jalvavik.Fuse.DevComms
         public override void SaveFxPresetToAmp(List<FXModule> fxModules, int presetNum, string presetName)
         {
             PresetDataMessage dataMessage = new PresetDataMessage();
-            dataMessage.DataType = PresetDataType.FuseEffect;
+            dataMessage.DataType = PresetDataType.Name;
             dataMessage.Name = presetName;
             dataMessage.ID = ControlID.PresetKnob2;
             dataMessage.Position = (UInt16)presetNum;
@@ -207,7 +207,7 @@ namespace Jalvavik.Fuse.DevComms
                 presetInfo.KnobType = KnobPosition.Volume;
                 presetInfo.Position = number + 1;
                 presetInfo.Name = Convert.ToString(xmlFile.Root.Attribute("Name").Value);
-                UpdateFXPresetItem(this, new Jalvavik.Fuse.DevComms.Events.EffectPresetInfoEventArgs(presetInfo));
+                UpdateFXPresetItem(this, new Jalvavik.Fuse.DevComms.EffectPresetInfoEventArgs(presetInfo));
             }
            
             // send restore done
@@ -219,7 +219,7 @@ namespace Jalvavik.Fuse.DevComms
         {
             PresetDataMessage sysPresetMessage = new PresetDataMessage();
 
-            sysPresetMessage.DataType = PresetDataType.SystemSettings;
+            sysPresetMessage.DataType = PresetDataType.System;
             sysPresetMessage.ID = ControlID.PresetKnob1;
             sysPresetMessage.Position = 0;
             sysPresetMessage.IsCurrent = true;

@@ -6,12 +6,9 @@ using Jalvavik.Fuse.DevComms.Messages;
 using Jalvavik.Fuse.PresetLib;
 using Jalvavik.Fuse.GeneralUtil;
 using Jalvavik.Fuse.Messages.EffectsKnobs;
-using Jalvavik.Fuse.PresetLib.Effects;
-using Jalvavik.Fuse.PresetLib.Effects.Wrappers;
 using NLog;
 using System.Diagnostics;
 using Jalvavik.Fuse.DevComms.Events;
-using Jalvavik.Fuse.DevComms.Exceptions;
 using Jalvavik.Fuse.SoldaTor;
 
 namespace Jalvavik.Fuse.DevComms
@@ -59,15 +56,15 @@ namespace Jalvavik.Fuse.DevComms
         public override void SaveFxPresetToAmp(List<FXModule> fxModules, int presetNum, string presetName)
         {
             PresetDataMessage header_msg = new PresetDataMessage();
-            header_msg.DataType = PresetDataType.MessageStart;
+            header_msg.DataType = PresetDataType.Name;
             header_msg.Name = presetName;
             foreach (FXModule module in fxModules)
             {
-                if (module.FxType == ModuleDbType.Amp || module.FxType == ModuleDbType.Pedal)
+                if (module.FxType == ModuleDbType.eHidAmpType || module.FxType == ModuleDbType.eHidStompType)
                 {
                     header_msg.ID = ControlID.EffectsKnob1;
                 }
-                else if (module.FxType == ModuleDbType.Reverb || module.FxType == ModuleDbType.Delay || module.FxType == ModuleDbType.Mod)
+                else if (module.FxType == ModuleDbType.eHidRvbType || module.FxType == ModuleDbType.eHidDlyType || module.FxType == ModuleDbType.eHidModType)
                 {
                     header_msg.ID = ControlID.EffectsKnob2;
                 }
@@ -78,7 +75,7 @@ namespace Jalvavik.Fuse.DevComms
             QueueMessage(header_msg);
             foreach (FXModule module in fxModules)
             {
-                if (module.FxType == ModuleDbType.Amp)
+                if (module.FxType == ModuleDbType.eHidAmpType)
                 {
                     SendAmpModule(module, header_msg.ID, (ushort)presetNum, false);
                 }
@@ -96,15 +93,15 @@ namespace Jalvavik.Fuse.DevComms
             bool ExPresent = false;
 
             PresetDataMessage header_msg = new PresetDataMessage();
-            header_msg.DataType = PresetDataType.MessageStart;
+            header_msg.DataType = PresetDataType.Name;
             header_msg.Name = presetName;
             foreach (FXModule module in fxModules)
             {
-                if (module.FxType == ModuleDbType.Amp || module.FxType == ModuleDbType.Pedal)
+                if (module.FxType == ModuleDbType.eHidAmpType || module.FxType == ModuleDbType.eHidStompType)
                 {
                     header_msg.ID = ControlID.EffectsKnob1;
                 }
-                else if (module.FxType == ModuleDbType.Reverb || module.FxType == ModuleDbType.Delay || module.FxType == ModuleDbType.Mod)
+                else if (module.FxType == ModuleDbType.eHidRvbType || module.FxType == ModuleDbType.eHidDlyType || module.FxType == ModuleDbType.eHidModType)
                 {
                     header_msg.ID = ControlID.EffectsKnob2;
                 }
@@ -118,8 +115,8 @@ namespace Jalvavik.Fuse.DevComms
             {
                 exModule = new ExpressionPedalModule
                 {
-                    VolumeModeBehavior = ExpressionPedalVolumeModeBehavior.TreatExpressionPedalAsMasterVolume,
-                    ExpressionModeBehavior = ExpressionPedalExpressionModeBehavior.NoBehavior,
+                    VolumeModeBehavior = ExpressionPedalVolumeModeBehavior.Volume,
+                    ExpressionModeBehavior = ExpressionPedalExpressionModeBehavior.Off,
                     HeelSetting = 0,
                     ToeSetting = 65535,
                     PedalMode = ExpressionPedalMode.Volume,
@@ -129,7 +126,7 @@ namespace Jalvavik.Fuse.DevComms
 
             foreach (FXModule module in fxModules)
             {
-                if (module.FxType == ModuleDbType.Amp)
+                if (module.FxType == ModuleDbType.eHidAmpType)
                 {
                     SendAmpModule(module, header_msg.ID, (ushort)presetNum, false);
                     AmpPresent = true;
@@ -157,13 +154,13 @@ namespace Jalvavik.Fuse.DevComms
             }
             else if (header_msg.ID == ControlID.EffectsKnob2)
             {
-                if (exModule.ExpressionModeBehavior != ExpressionPedalExpressionModeBehavior.NoBehavior)
+                if (exModule.ExpressionModeBehavior != ExpressionPedalExpressionModeBehavior.Off)
                 {
                     //If our preset has an exModule we must ensure it is set to NoBehavior to ensure it doesn't persist ah the next preset
                     var tmp_exMod = new ExpressionPedalModule
                     {
-                        VolumeModeBehavior = ExpressionPedalVolumeModeBehavior.TreatExpressionPedalAsMasterVolume,
-                        ExpressionModeBehavior = ExpressionPedalExpressionModeBehavior.NoBehavior,
+                        VolumeModeBehavior = ExpressionPedalVolumeModeBehavior.Volume,
+                        ExpressionModeBehavior = ExpressionPedalExpressionModeBehavior.Off,
                         HeelSetting = 0,
                         ToeSetting = 65535,
                         PedalMode = ExpressionPedalMode.Volume,

@@ -5,12 +5,9 @@ using Jalvavik.Fuse.GeneralUtil;
 using Jalvavik.Fuse.DevComms.Messages;
 using Jalvavik.Fuse.PresetLib;
 using Jalvavik.Fuse.Messages.EffectsKnobs;
-using Jalvavik.Fuse.PresetLib.Effects;
-using Jalvavik.Fuse.PresetLib.Effects.Wrappers;
 using NLog;
 using System.Diagnostics;
 using Jalvavik.Fuse.DevComms.Events;
-using Jalvavik.Fuse.DevComms.Exceptions;
 using Jalvavik.Fuse.SoldaTor;
 
 namespace Jalvavik.Fuse.DevComms

@@ -63,7 +63,9 @@ namespace Jalvavik.Fuse.PresetLib {
         [EnumMember]
         Capture		= 0,// Capture mode effects the amp's stomp and mod stored on the amp/app.
         [EnumMember]
-        Live		= 1	// Live mode effects will be seen on the pedal page.
+        Live		= 1,	// Live mode effects will be seen on the pedal page.
+        [EnumMember]
+        Volume		= 2	// The pedal works as a volume pedal.
     }
 
     [DataContract]

@@ -7,4 +7,10 @@ namespace Jalvavik.Fuse.DevComms.CommunicationLayer
         EndpointWriter,
         ControlTransfer
     }
+
+    /// <summary>USB interface numbers passed to ICommunicationLayer.Init.</summary>
+    public enum UsbFirmwareMode
+    {
+        AudioHid = 2
+    }
 }

@@ -17,7 +17,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
             BandType = bandTrack.BandType;
             RepeatType = bandTrack.RepeatType;
 
-            if (BandType == BandTypeOptions.BackingTrack)
+            if (BandType == BandTypeOptions.eMP3WAV)
             {
                 AudioMixType = bandTrack.AudMix;
                 Balance = bandTrack.Balance;

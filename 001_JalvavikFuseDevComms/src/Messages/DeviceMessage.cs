@@ -4,6 +4,9 @@ namespace Jalvavik.Fuse.DevComms.Messages
 {
     public abstract class DeviceMessage
     {
+        /// <summary>Message id and flags come before the payload.</summary>
+        protected const int HEADER_SIZE = 2;
+
         public DeviceMessage(byte[] bytes)
         {
             RawBytes = bytes;

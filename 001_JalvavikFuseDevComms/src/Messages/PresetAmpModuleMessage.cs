@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Jalvavik.Fuse.PresetLib;
+using FXDB = Jalvavik.Fuse.PresetLib.FXDB;
 using Jalvavik.Fuse.GeneralUtil;
 
 namespace Jalvavik.Fuse.DevComms.Messages
@@ -23,7 +24,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
         {
             this.RawBytes[0] = (byte)FuseMessages.DeviceCommands.DESIRED_PRESET;
             this.Flags = (byte)FuseMessages.MessageFlags.SET_FLAG | (byte)FuseMessages.MessageFlags.SHOW_SUCCESS_FLAG;
-             this.DataType = Jalvavik.Fuse.GeneralUtil.PresetDataType.AMP;
+             this.DataType = Jalvavik.Fuse.GeneralUtil.PresetDataType.Amp;
             this.ID = ControlID.Nil;
             this.Position = 0;
             this.IsCurrent = true;
@@ -36,7 +37,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
         {
             this.RawBytes[0] = (byte)FuseMessages.DeviceCommands.DESIRED_PRESET;
             this.RawBytes[1] = (byte)FuseMessages.DeviceCommands.REPLY_OK;
-            this.DataType = Jalvavik.Fuse.GeneralUtil.PresetDataType.AMP;
+            this.DataType = Jalvavik.Fuse.GeneralUtil.PresetDataType.Amp;
             this.ID = knobType;
             this.Position = presetNum;
             this.IsCurrent = false;
@@ -94,16 +95,16 @@ namespace Jalvavik.Fuse.DevComms.Messages
 
         public FXModule ToAmpModule(DeviceCapabilities devCaps)
         {
-            FxDbDocFxTypes fxDbDocFxTypes = FxDbDocFxTypes.Amp;
+            FxDbDocFxTypes fxDbDocFxTypes = FxDbDocFxTypes.AMPLIFIER;
 
             FXModule module = new FXModule(devCaps.PresetCapabilities, fxDbDocFxTypes, FxId);
 
-            module.FxType = ModuleDbType.Amp;
+            module.FxType = ModuleDbType.eHidAmpType;
 
             //get all the parameters
             FXDB.ModuleCategory moduleCategory = new FXDB.ModuleCategory();
             
-            moduleCategory = Preset.FxDb.Product.FirstOrDefault(p => p.ID == devCaps.PresetProductId).GetModuleById(module.FxDbType);            
+            moduleCategory = Preset.FxDb.Product.FirstOrDefault(p => p.ID == devCaps.PresetCapabilities.FxDbId).GetModuleById(module.FxDbType);            
 
             FXDB.Module m = moduleCategory.Module.FirstOrDefault(m1 => m1.ID == FxId);
 
@@ -152,12 +153,12 @@ namespace Jalvavik.Fuse.DevComms.Messages
 
         public FXModule ToAmpCompressorModule(DeviceCapabilities devCaps, ushort ampSlot)
         {
-            FxDbDocFxTypes fxDbDocFxTypes = FxDbDocFxTypes.Amp;
+            FxDbDocFxTypes fxDbDocFxTypes = FxDbDocFxTypes.AMPLIFIER;
             //amp compressor hardcodedID is 100       
             this.FxId = 100;
             FXModule module = new FXModule(devCaps.PresetCapabilities, fxDbDocFxTypes, FxId);
 
-            module.FxType = ModuleDbType.Amp;
+            module.FxType = ModuleDbType.eHidAmpType;
 
             //get all the parameters
             FXDB.ModuleCategory moduleCategory = new FXDB.ModuleCategory();

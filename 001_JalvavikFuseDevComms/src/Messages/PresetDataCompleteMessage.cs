@@ -13,7 +13,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
             :base()
         {
             this.RawBytes[1] = (byte)FuseMessages.DeviceCommands.REPLY_OK;
-            this.RawBytes[2] = Convert.ToByte(Jalvavik.Fuse.GeneralUtil.PresetDataType.UNKNOWN);
+            this.RawBytes[2] = Convert.ToByte(Jalvavik.Fuse.GeneralUtil.PresetDataType.Complete);
             this.RawBytes[3] = Convert.ToByte(GeneralUtil.ControlID.Nil);
         }
 
@@ -21,7 +21,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
             : base()
         {
             this.RawBytes[1] = (byte)FuseMessages.DeviceCommands.REPLY_OK;
-            this.RawBytes[2] = Convert.ToByte(Jalvavik.Fuse.GeneralUtil.PresetDataType.UNKNOWN);
+            this.RawBytes[2] = Convert.ToByte(Jalvavik.Fuse.GeneralUtil.PresetDataType.Complete);
             this.RawBytes[3] = Convert.ToByte(knobType);
         }
     }

@@ -11,7 +11,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
         public PresetDataExpressionPedal()
             :base()
         {
-            this.DataType = PresetDataType.Expression_Pedal;
+            this.DataType = PresetDataType.ExpPedal;
             this.Flags = (byte)FuseMessages.MessageFlags.SET_FLAG | (byte)FuseMessages.MessageFlags.SHOW_SUCCESS_FLAG;
         }
 

@@ -13,7 +13,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
             :base()
         {
             this.Flags = (byte)FuseMessages.MessageFlags.SET_FLAG | (byte)FuseMessages.MessageFlags.SHOW_SUCCESS_FLAG;
-            this.DataType = Jalvavik.Fuse.GeneralUtil.PresetDataType.FX_LOOP;
+            this.DataType = Jalvavik.Fuse.GeneralUtil.PresetDataType.DataFxLoop;
             this.ID = Jalvavik.Fuse.GeneralUtil.ControlID.Nil;
             this.IsCurrent = true;
             this.IsModified = true;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Jalvavik.Fuse.PresetLib;
+using FXDB = Jalvavik.Fuse.PresetLib.FXDB;
 using NLog;
 
 using Jalvavik.Fuse.GeneralUtil;
@@ -52,20 +53,20 @@ namespace Jalvavik.Fuse.DevComms.Messages
 
             switch (this.DataType)
             {
-                case PresetDataType.MOD_1:
-                    module.FxType = ModuleDbType.Mod1;
+                case PresetDataType.Stomp:
+                    module.FxType = ModuleDbType.eHidStompType;
                     break;
-                case PresetDataType.MOD_2:
-                    module.FxType = ModuleDbType.Mod2;
+                case PresetDataType.Mod:
+                    module.FxType = ModuleDbType.eHidModType;
                     break;
-                case PresetDataType.DELAY:
-                    module.FxType = ModuleDbType.Delay;
+                case PresetDataType.Delay:
+                    module.FxType = ModuleDbType.eHidDlyType;
                     break;
-                case PresetDataType.EQ:
-                    module.FxType = ModuleDbType.EQ;
+                case PresetDataType.Reverb:
+                    module.FxType = ModuleDbType.eHidRvbType;
                     break;
-                case PresetDataType.VOLUME_PEDAL:
-                    module.FxType = ModuleDbType.Mod1; //FX0 slot is same as Mod1 (used for volume control)
+                case PresetDataType.ExpPedal:
+                    module.FxType = ModuleDbType.eHidStompType; //FX0 slot is same as Mod1 (used for volume control)
                     break;
             }
                     
@@ -140,17 +141,17 @@ namespace Jalvavik.Fuse.DevComms.Messages
             #region AssignDataType
                 switch (value.FxType)
                 {
-                    case ModuleDbType.Mod1:
-                        this.DataType = PresetDataType.MOD_1;
+                    case ModuleDbType.eHidStompType:
+                        this.DataType = PresetDataType.Stomp;
                         break;
-                    case ModuleDbType.Mod2:
-                        this.DataType = PresetDataType.MOD_2;
+                    case ModuleDbType.eHidModType:
+                        this.DataType = PresetDataType.Mod;
                         break;
-                    case ModuleDbType.Delay:
-                        this.DataType = PresetDataType.DELAY;
+                    case ModuleDbType.eHidDlyType:
+                        this.DataType = PresetDataType.Delay;
                         break;
-                    case ModuleDbType.EQ:
-                        this.DataType = PresetDataType.EQ;
+                    case ModuleDbType.eHidRvbType:
+                        this.DataType = PresetDataType.Reverb;
                         break;
                 }
             #endregion

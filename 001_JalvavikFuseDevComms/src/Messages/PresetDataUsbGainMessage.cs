@@ -12,7 +12,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
 		public PresetDataUsbGainMessage()
 		{
 			Flags = (byte) 0b000000011;
-			DataType = (GeneralUtil.PresetDataType) GeneralUtil.PresetDataType.FUSE_USB_GAIN;
+			DataType = (GeneralUtil.PresetDataType) GeneralUtil.PresetDataType.UsbAudio;
 			ID = GeneralUtil.ControlID.GENERIC_1X;
 			IsCurrent = true;
 			IsModified = true;
