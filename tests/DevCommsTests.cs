@@ -5,6 +5,7 @@ using System.Threading;
 using Jalvavik.Fuse.DevComms;
 using Jalvavik.Fuse.DevComms.Messages;
 using Jalvavik.Fuse.GeneralUtil;
+using Jalvavik.Fuse.PresetLib;
 using Xunit;
 
 namespace Jalvavik.Fuse.Tests
@@ -52,8 +53,180 @@ namespace Jalvavik.Fuse.Tests
             boot.StartProcessing();
             boot.StopProcessing();
 
-            Assert.IsType<MustangFloorDevice>(Find(0x12, "USB_LIBRARY"));
+            IDevice floor = Find(0x12, "USB_LIBRARY");
+            Assert.IsType<MustangFloorDevice>(floor);
+            floor.StartProcessing();
+            floor.StopProcessing();
             Assert.Null(Find(0x99));
+        }
+        [Fact]
+        public void ABootModeAmpNeedsAnUpdateAndAnUpdateRunCompletesWithProgress()
+        {
+            IDevice device = Find(0x17);
+            bool needsUpdate = false, completed = false;
+            var progress = new List<decimal>();
+            device.NeedFirmwareUpdate += (s, e) => needsUpdate = true;
+            device.FirmwareUpdateCompleted += (s, e) => completed = true;
+            device.MessageQueueProgressChanged += (s, e) => progress.Add((decimal)s);
+            device.StartProcessing();
+            device.sendSynchRequest();
+            Assert.True(needsUpdate);
+
+            device.SetFirmwareProcessBeginningState();
+            Assert.Equal(FirmwareUpdateState.UploadingUpdateFile, device.CurrentFirmwareUpdateState);
+            device.QueueMessage(new MustangUpdateStartMessage());
+            device.QueueMessage(new MustangUpdateDataMessage());
+            device.QueueMessage(new MustangUpdateEndMessage());
+            WaitFor(() => completed);
+            device.StopProcessing();
+            Assert.Equal(new[] { 1m / 3, 2m / 3, 1m }, progress);
+            Assert.Equal(FirmwareUpdateState.WaitingForUserAmpOperations, device.CurrentFirmwareUpdateState);
+            ((BaseDevice)device).CurrentFirmwareUpdateState = FirmwareUpdateState.NotUpdatingFirmware;
+        }
+        private class Recorder : ICommunicationLayer
+        {
+            public string SerialNumber { get { return "TEST"; } }
+            public void Init(int interfaceId, DevComms.CommunicationLayer.UsbCommunicationMode writerMode) { }
+            public bool SendData(byte[] data) { return true; }
+            public event EventHandler<DevComms.Events.DataEventArgs> DataReceived = delegate { };
+            public event EventHandler Disconnected = delegate { };
+            public void Start() { }
+            public void Stop() { }
+            public void Dispose() { }
+        }
+
+        /// <summary>Takes what the device queued for the amp, as "id" or "id:data type:control id" for preset data.</summary>
+        private static List<string> Written(BaseDevice device)
+        {
+            var written = new List<string>();
+            while (device.FuseToAmpQueue.Count > 0)
+            {
+                byte[] packet = ((MessageReportCommunication)device.FuseToAmpQueue.Dequeue()).CommunicationMessage;
+                written.Add(packet[0] == 0x1C ? string.Format("1C:{0}:{1}", (PresetDataType)packet[2], (ControlID)packet[3]) : packet[0].ToString("X2"));
+                Last = packet;
+            }
+            return written;
+        }
+
+        private static byte[] Last;
+
+        [Fact]
+        public void PresetsGoOutInThePacketsOfTheMessageClasses()
+        {
+            var device = new MustangFloorDevice(new Recorder(), 0x12);
+            Assert.Equal(new[] { "1A" }, Written(device));
+
+            var preset = new Preset(PresetCapabilities.MustangFloorCapabilities) { PresetNumber = 3 };
+            preset.FuseModule.Name = "Lead";
+            device.SendPreset(preset);
+            List<string> written = Written(device);
+            Assert.Equal(new[] { "08", "1C:Amp:Nil", "1C:Stomp:Nil", "1C:Mod:Nil", "1C:Delay:Nil", "1C:Reverb:Nil", "1C:ExpPedal:Nil",
+                "1C:ExpPedal:Nil", "1C:DataFxLoop:Nil", "1C:Complete:Nil", "15" }, written.Take(11));
+            Assert.Equal("17", written.Last());
+            Assert.All(written.Skip(11).Take(written.Count - 12), w => Assert.Equal("16", w));
+
+            device.SavePresetToAmp(preset, "Lead", 3);
+            Assert.Equal(new[] { "09" }, Written(device));
+            Assert.Equal(new byte[] { 0x09, 0xC3, 3, 0, (byte)'L' }, Last.Take(5));
+            device.LoadPreset(3);
+            Assert.Equal(new[] { "13" }, Written(device));
+            Assert.Equal(3, Last[2]);
+            device.SendFxModule(new FXModule(preset.Capabilities, FxDbDocFxTypes.DELAY, 0x16), true);
+            Assert.Equal(new[] { "1C:Delay:Nil", "1C:Complete:Nil" }, Written(device));
+
+            var chorus = new FXModule(preset.Capabilities, FxDbDocFxTypes.MODULATION, 0x12);
+            device.SaveFxPresetToAmp(new List<FXModule> { chorus }, 2, "Wobble");
+            Assert.Equal(new[] { "1C:Name:PresetKnob1", "1C:Mod:PresetKnob1", "1C:Complete:PresetKnob1" }, Written(device));
+
+            var mini = new MustangMiniDevice(new Recorder(), 16);
+            Written(mini);
+            mini.SaveFxPresetToAmp(new List<FXModule> { chorus }, 2, "Wobble");
+            Assert.Equal(new[] { "1C:Name:FixedFX", "1C:Mod:FixedFX", "1C:Complete:FixedFX" }, Written(mini));
+
+            string backup = TestFolders.NewFile("Presets");
+            System.IO.Directory.CreateDirectory(backup);
+            preset.WriteToFile(System.IO.Path.Combine(backup, "05_Lead.fuse"));
+            var plain = new Mustang345V2Device(new Recorder(), 0x16);
+            Written(plain);
+            plain.SendRestore(backup);
+            written = Written(plain);
+            Assert.Equal("14", written.First());
+            Assert.Equal(new[] { "08", "1C:Amp:Nil" }, written.Skip(1).Take(2));
+            Assert.Equal(new[] { "1C:Complete:Nil", "09", "14" }, written.Skip(written.Count - 3));
+        }
+        [Fact]
+        public void PresetsSavedOnTheAmpComeBackFromASyncAndALoad()
+        {
+            IDevice device = Find(0x16);
+            var listed = new List<Preset>();
+            var current = new List<Preset>();
+            var knobs = new List<KnobListItemReceivedMessage>();
+            var effectPresets = new List<Messages.EffectsKnobs.EffectPresetInfo>();
+            device.PresetListItemArrived += (s, e) => listed.Add(e.Preset);
+            device.CurrentPresetArrived += (s, e) => current.Add(e.CurrentPreset);
+            device.KnobListItemReceived += (s, e) => knobs.Add(e.Message);
+            device.UpdateFXPresetItem += (s, e) => effectPresets.Add(e.FXPreset);
+            device.StartProcessing();
+
+            var preset = new Preset(PresetCapabilities.MustangV2Capabilities) { PresetNumber = 7 };
+            preset.FuseModule.Name = "Crunch";
+            preset.AmpModule = new FXModule(preset.Capabilities, FxDbDocFxTypes.AMPLIFIER, 0x64);
+            preset.SetFxParameter(FxDbDocFxTypes.AMPLIFIER, 1, 0xC000);
+            preset.DlyModule = new FXModule(preset.Capabilities, FxDbDocFxTypes.DELAY, 0x16, 2);
+            device.SendPreset(preset);
+            device.SavePresetToAmp(preset, "Crunch", 7);
+            device.SaveFxPresetToAmp(new List<FXModule> { new FXModule(preset.Capabilities, FxDbDocFxTypes.MODULATION, 0x12) }, 4, "Wobble");
+            WaitFor(() => device.FuseToAmpQueueLength() == 0 && !device.WaitingForAck);
+
+            device.sendSynchRequest();
+            WaitFor(() => device.InitialSyncComplete);
+            Assert.False(device.IsInSyncMode);
+            Preset stored = listed.Single(p => p.PresetNumber == 7);
+            Assert.Equal("Crunch", stored.FuseModule.Name);
+            Assert.Equal(0x64, stored.AmpModule.FxId);
+            Assert.Equal(0xC000, stored.AmpModule.Parameters[1].ParameterValue);
+            Assert.Equal(0x16, stored.DlyModule.FxId);
+            Assert.Equal(2, stored.DlyModule.ModulePosition);
+            Assert.Equal(KnobPosition.KStart, knobs.Single().PositionIndex);
+            Assert.Equal("Wobble", effectPresets.Single().Name);
+            Assert.Equal(0x12, effectPresets.Single().FxModules.Single().FxId);
+
+            current.Clear();
+            device.LoadPreset(7);
+            WaitFor(() => current.Count == 1);
+            Assert.Equal("Crunch", current[0].FuseModule.Name);
+            Assert.Equal(0x64, current[0].AmpModule.FxId);
+
+            listed.Clear();
+            device.sendSynchRequest();
+            WaitFor(() => current.Count == 2);
+            Assert.Single(listed, p => p.PresetNumber == 7);
+            device.StopProcessing();
+        }
+        [Fact]
+        public void ARestoredBackupLeavesItsPresetsInTheAmpsSlots()
+        {
+            string backup = TestFolders.NewFile("Presets");
+            System.IO.Directory.CreateDirectory(backup);
+            foreach (var slot in new[] { new { Number = (byte)3, Name = "Clean" }, new { Number = (byte)4, Name = "Lead" } })
+            {
+                var preset = new Preset(PresetCapabilities.MustangV2Capabilities) { PresetNumber = slot.Number };
+                preset.ModModule = new FXModule(preset.Capabilities, FxDbDocFxTypes.MODULATION, 0x12, 1);
+                preset.WriteToFile(System.IO.Path.Combine(backup, slot.Number.ToString("D2") + "_" + slot.Name + ".fuse"));
+            }
+
+            IDevice device = Find(0x16);
+            var listed = new List<Preset>();
+            device.PresetListItemArrived += (s, e) => listed.Add(e.Preset);
+            device.StartProcessing();
+            device.SendRestore(backup);
+            WaitFor(() => device.FuseToAmpQueueLength() == 0 && !device.WaitingForAck);
+            device.sendSynchRequest();
+            WaitFor(() => device.InitialSyncComplete);
+            device.StopProcessing();
+            Assert.Equal("Clean", listed.Single(p => p.PresetNumber == 3).FuseModule.Name);
+            Assert.Equal("Lead", listed.Single(p => p.PresetNumber == 4).FuseModule.Name);
+            Assert.Equal(0x12, listed.Single(p => p.PresetNumber == 4).ModModule.FxId);
         }
     }
 }

@@ -73,8 +73,8 @@ namespace Jalvavik.Fuse.PresetLib
             FuseModule.Name = presetName;
 			AmpPreset = true;
 			byte[] temp = new byte[2];
-			temp[0] = fromAmpInput[2];
-			temp[1] = fromAmpInput[3];
+			temp[0] = fromAmpInput[3];
+			temp[1] = fromAmpInput[2];
 			PresetNumber =(byte)ByteMacros.HIDBYTES_PACK16(temp);
             PresetFilePath = PresetNumber.ToString("D2");
 			StorageLocation = MediaLocation.Amp;
