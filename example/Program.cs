@@ -1,14 +1,19 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using Jalvavik.Fuse.DevComms;
 using Jalvavik.Fuse.GeneralUtil;
 using Jalvavik.Fuse.PresetLib;
 
 namespace Jalvavik.Fuse.Example
 {
     /// <summary>
-    /// Starts the FUSE core as the FUSE program does: loads the FX database and rules, then opens a preset
-    /// (a .fuse file, or the default preset of a product named on the command line) and prints it.
+    /// Starts the FUSE core as the FUSE program does: loads the FX database and rules, opens a preset
+    /// (a .fuse file, or the default preset of a product named on the command line) and prints it, then finds the amps.
+    /// With a slot number after the preset, it sends the preset to each amp, saves it to that slot, syncs and prints
+    /// the presets that arrive, loads the slot and prints the current preset.
+    /// Usage: Jalvavik.Fuse.Example.exe [preset.fuse | product] [slot]
     /// </summary>
     public static class Program
     {
@@ -41,7 +46,53 @@ namespace Jalvavik.Fuse.Example
             }
 
             Print(preset);
+
+            foreach (IDevice device in DeviceLocator.Instance.GetAvailableDevices())
+            {
+                device.StartProcessing();
+                if (device.OperationalMode == ConnectionState.AudioHID)
+                {
+                    WaitFor(() => device.FirmwareVersion != string.Empty);
+                }
+                Console.WriteLine("Amp: {0}, mode {1}, firmware {2}", device.Name, device.OperationalMode, device.FirmwareVersion);
+                byte slot;
+                if (args.Length > 1 && byte.TryParse(args[1], out slot) && device.OperationalMode == ConnectionState.AudioHID)
+                {
+                    UseAmp(device, preset, slot);
+                }
+                device.StopProcessing();
+            }
             return 0;
+        }
+
+        private static void UseAmp(IDevice device, Preset preset, byte slot)
+        {
+            Preset current = null;
+            device.PresetListItemArrived += (s, e) => Console.WriteLine("Stored in slot {0}: '{1}'", e.Preset.PresetNumber, e.Preset.FuseModule.Name);
+            device.CurrentPresetArrived += (s, e) => current = e.CurrentPreset;
+
+            preset.PresetNumber = slot;
+            device.SendPreset(preset);
+            device.SavePresetToAmp(preset, preset.FuseModule.Name, slot);
+            Console.WriteLine("Sent '{0}' and saved it to slot {1}", preset.FuseModule.Name, slot);
+            WaitFor(() => device.FuseToAmpQueueLength() == 0 && !device.WaitingForAck);
+
+            device.sendSynchRequest();
+            WaitFor(() => device.InitialSyncComplete);
+
+            current = null;
+            device.LoadPreset(slot);
+            WaitFor(() => current != null);
+            Console.Write("Loaded slot {0}, current ", slot);
+            Print(current);
+        }
+
+        private static void WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 500 && !condition(); i++)
+            {
+                Thread.Sleep(10);
+            }
         }
 
         private static void Print(Preset preset)
