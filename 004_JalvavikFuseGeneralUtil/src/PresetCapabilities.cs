@@ -16,18 +16,7 @@ namespace Jalvavik.Fuse.GeneralUtil
             FxDbId = 10,
             DeviceName = "",
             PresetFilenamePrefix = "",
-            DefaultAmpId = 0x67,
-            IsMustang = false,
-            IsSuperchamp = false,
-            IsMustangFloor = false,
-            AllowStorageOfBypassState = false,
-            AllowsBypassModeControl = false,
-            HasOrderableFxModules = false,
-            AllowsExpressionPedal = false,
-            AllowsPostAmpDistortion = false,
-            SupportsUsbGainControl = false,
-            SupportsFxBypassLoop = false,
-            SupportsDualExpressionPedals = false
+            DefaultAmpId = 0x67
         };
 
         public static readonly PresetCapabilities GdecCapabilities = new PresetCapabilities()
@@ -36,18 +25,7 @@ namespace Jalvavik.Fuse.GeneralUtil
             FxDbId = 10,
             DeviceName = "G-DEC3",
             PresetFilenamePrefix = "GD_",
-            DefaultAmpId = 0x67,
-            IsMustang = false,
-            IsSuperchamp = false,
-            IsMustangFloor = false,
-            AllowStorageOfBypassState = false,
-            AllowsBypassModeControl = false,
-            HasOrderableFxModules = false,
-            AllowsExpressionPedal = false,
-            AllowsPostAmpDistortion = false,
-            SupportsUsbGainControl = false,
-            SupportsFxBypassLoop = false,
-            SupportsDualExpressionPedals = false
+            DefaultAmpId = 0x67
         };
 
         public static readonly PresetCapabilities MustangV1Capabilities = new PresetCapabilities()
@@ -58,16 +36,9 @@ namespace Jalvavik.Fuse.GeneralUtil
             PresetFilenamePrefix = "MU_",
             DefaultAmpId = 0x67,
             IsMustang = true,
-            IsSuperchamp = false,
-            IsMustangFloor = false,
             AllowStorageOfBypassState = true,
-            AllowsBypassModeControl = false,
             HasOrderableFxModules = true,
-            AllowsExpressionPedal = true,
-            AllowsPostAmpDistortion = false,
-            SupportsUsbGainControl = false,
-            SupportsFxBypassLoop = false,
-            SupportsDualExpressionPedals = false
+            AllowsExpressionPedal = true
         };
 
         public static readonly PresetCapabilities MustangV2Capabilities = new PresetCapabilities()
@@ -78,16 +49,11 @@ namespace Jalvavik.Fuse.GeneralUtil
             PresetFilenamePrefix = "M2_",
             DefaultAmpId = 0x67,
             IsMustang = true,
-            IsSuperchamp = false,
-            IsMustangFloor = false,
             AllowStorageOfBypassState = true,
             AllowsBypassModeControl = true,
             HasOrderableFxModules = true,
             AllowsExpressionPedal = true,
-            AllowsPostAmpDistortion = true,
-            SupportsUsbGainControl = false,
-            SupportsFxBypassLoop = false,
-            SupportsDualExpressionPedals = false
+            AllowsPostAmpDistortion = true
         };
 
         public static readonly PresetCapabilities MustangFloorCapabilities = new PresetCapabilities()
@@ -97,15 +63,12 @@ namespace Jalvavik.Fuse.GeneralUtil
             DeviceName = "Mustang Floor",
             PresetFilenamePrefix = "MF_",
             DefaultAmpId = 0x67,
-            IsMustang = false,
-            IsSuperchamp = false,
             IsMustangFloor = true,
             AllowStorageOfBypassState = true,
             AllowsBypassModeControl = true,
             HasOrderableFxModules = true,
             AllowsExpressionPedal = true,
             AllowsPostAmpDistortion = true,
-            SupportsUsbGainControl = false,
             SupportsFxBypassLoop = true,
             SupportsDualExpressionPedals = true
         };
@@ -117,15 +80,12 @@ namespace Jalvavik.Fuse.GeneralUtil
             DeviceName = "Mustang Floor V2",
             PresetFilenamePrefix = "MF2",
             DefaultAmpId = 0x67,
-            IsMustang = false,
-            IsSuperchamp = false,
             IsMustangFloor = true,
             AllowStorageOfBypassState = true,
             AllowsBypassModeControl = true,
             HasOrderableFxModules = true,
             AllowsExpressionPedal = true,
             AllowsPostAmpDistortion = true,
-            SupportsUsbGainControl = false,
             SupportsFxBypassLoop = true,
             SupportsDualExpressionPedals = true
         };
@@ -137,17 +97,8 @@ namespace Jalvavik.Fuse.GeneralUtil
             DeviceName = "Bronco",
             PresetFilenamePrefix = "BR_",
             DefaultAmpId = 0x9C,
-            IsMustang = false,
-            IsSuperchamp = false,
-            IsMustangFloor = false,
             AllowStorageOfBypassState = true,
-            AllowsBypassModeControl = false,
-            HasOrderableFxModules = true,
-            AllowsExpressionPedal = false,
-            AllowsPostAmpDistortion = false,
-            SupportsUsbGainControl = false,
-            SupportsFxBypassLoop = false,
-            SupportsDualExpressionPedals = false
+            HasOrderableFxModules = true
         };
 
         public static readonly PresetCapabilities SuperChampCapabilities = new PresetCapabilities()
@@ -157,17 +108,9 @@ namespace Jalvavik.Fuse.GeneralUtil
             DeviceName = "SuperChampX2",
             PresetFilenamePrefix = "SC_",
             DefaultAmpId = 0x67,
-            IsMustang = false,
             IsSuperchamp = true,
-            IsMustangFloor = false,
-            AllowStorageOfBypassState = false,
-            AllowsBypassModeControl = false,
-            HasOrderableFxModules = false,
             AllowsExpressionPedal = true,
-            AllowsPostAmpDistortion = false,
-            SupportsUsbGainControl = true,
-            SupportsFxBypassLoop = false,
-            SupportsDualExpressionPedals = false
+            SupportsUsbGainControl = true
         };
 
         public static readonly PresetCapabilities PassportMiniCapabilities = new PresetCapabilities()
@@ -177,17 +120,8 @@ namespace Jalvavik.Fuse.GeneralUtil
             DeviceName = "Passport Mini",
             PresetFilenamePrefix = "PM_",
             DefaultAmpId = 0x67,
-            IsMustang = false,
-            IsSuperchamp = false,
-            IsMustangFloor = false,
             AllowStorageOfBypassState = true,
-            AllowsBypassModeControl = false,
-            HasOrderableFxModules = true,
-            AllowsExpressionPedal = false,
-            AllowsPostAmpDistortion = false,
-            SupportsUsbGainControl = false,
-            SupportsFxBypassLoop = false,
-            SupportsDualExpressionPedals = false
+            HasOrderableFxModules = true
         };
 
         private static readonly PresetCapabilities[] allCapabilities =
