@@ -89,6 +89,12 @@ namespace Jalvavik.Fuse.Tests
             public void Init(int interfaceId, DevComms.CommunicationLayer.UsbCommunicationMode writerMode) { }
             public bool SendData(byte[] data) { return true; }
             public event EventHandler<DevComms.Events.DataEventArgs> DataReceived = delegate { };
+            public void Push(params byte[] start)
+            {
+                var packet = new byte[64];
+                start.CopyTo(packet, 0);
+                DataReceived(this, new DevComms.Events.DataEventArgs(packet));
+            }
             public event EventHandler Disconnected = delegate { };
             public void Start() { }
             public void Stop() { }
@@ -227,6 +233,36 @@ namespace Jalvavik.Fuse.Tests
             Assert.Equal("Clean", listed.Single(p => p.PresetNumber == 3).FuseModule.Name);
             Assert.Equal("Lead", listed.Single(p => p.PresetNumber == 4).FuseModule.Name);
             Assert.Equal(0x12, listed.Single(p => p.PresetNumber == 4).ModModule.FxId);
+        }
+        [Fact]
+        public void AmpPacketsOutsideASyncRaiseTheirOwnEvents()
+        {
+            var amp = new Recorder();
+            var device = new Mustang345V2Device(amp, 0x16);
+            bool failed = false, settings = false, saved = false;
+            var updated = new List<Preset>();
+            device.FirmwareUpdateFailed += (s, e) => failed = true;
+            device.SystemSettingsReceived += (s, e) => settings = true;
+            device.AmpSaveReceived += (s, e) => saved = true;
+            device.UpdatePresetItem += (s, e) => updated.Add(e.CurrentPreset);
+            device.StartProcessing();
+
+            amp.Push(0x1C, 0xC1, (byte)PresetDataType.System);
+            amp.Push(0x1C, 0xC1, (byte)PresetDataType.Save);
+            amp.Push(0x1C, 0xC1, (byte)PresetDataType.Complete);
+            amp.Push(0x08, 0xC1, 0, 9, (byte)'A');
+            amp.Push(0x1C, 0xC1, (byte)PresetDataType.Complete);
+            WaitFor(() => updated.Count == 1);
+            Assert.Equal(9, updated[0].PresetNumber);
+            Assert.Equal("A", updated[0].FuseModule.Name);
+            Assert.True(settings && saved);
+
+            device.SetFirmwareProcessBeginningState();
+            amp.Push(0x00, 0xC1, 0x03, (byte)HIDResponseStatus.Failed);
+            WaitFor(() => failed);
+            Assert.Equal(FirmwareUpdateState.FirmwareUpdateFailed, device.CurrentFirmwareUpdateState);
+            device.CurrentFirmwareUpdateState = FirmwareUpdateState.NotUpdatingFirmware;
+            device.StopProcessing();
         }
     }
 }
