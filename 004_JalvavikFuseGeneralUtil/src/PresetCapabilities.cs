@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Runtime.Serialization;
 
 namespace Jalvavik.Fuse.GeneralUtil
 {
@@ -7,7 +6,6 @@ namespace Jalvavik.Fuse.GeneralUtil
     ///     What the presets of one product hold: its FX database product, its default amp and the optional preset parts.
     ///     The DeviceCapabilities of each device point at one of these through PresetProductId.
     /// </summary>
-    [DataContract]
     public class PresetCapabilities
     {
         public static readonly PresetCapabilities MissingCapabilities = new PresetCapabilities()
@@ -146,52 +144,36 @@ namespace Jalvavik.Fuse.GeneralUtil
             return DefaultAmpId;
         }
 
-        [DataMember(Order = 1)]
         public int ProductId { get; set; }
 
-        [DataMember(Order = 2)]
         public ushort FxDbId { get; set; }
 
-        [DataMember(Order = 3)]
         public string DeviceName { get; set; }
 
-        [DataMember(Order = 4)]
         public string PresetFilenamePrefix { get; set; }
 
-        [DataMember(Order = 5)]
         public ushort DefaultAmpId { get; set; }
 
-        [DataMember(Order = 6)]
         public bool IsMustang { get; set; }
 
-        [DataMember(Order = 7)]
         public bool IsSuperchamp { get; set; }
 
-        [DataMember(Order = 8)]
         public bool IsMustangFloor { get; set; }
 
-        [DataMember(Order = 9)]
         public bool AllowStorageOfBypassState { get; set; }
 
-        [DataMember(Order = 10)]
         public bool AllowsBypassModeControl { get; set; }
 
-        [DataMember(Order = 11)]
         public bool HasOrderableFxModules { get; set; }
 
-        [DataMember(Order = 12)]
         public bool AllowsExpressionPedal { get; set; }
 
-        [DataMember(Order = 13)]
         public bool AllowsPostAmpDistortion { get; set; }
 
-        [DataMember(Order = 14)]
         public bool SupportsUsbGainControl { get; set; }
 
-        [DataMember(Order = 15)]
         public bool SupportsFxBypassLoop { get; set; }
 
-        [DataMember(Order = 16)]
         public bool SupportsDualExpressionPedals { get; set; }
     }
 }

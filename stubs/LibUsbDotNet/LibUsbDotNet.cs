@@ -9,18 +9,7 @@ namespace LibUsbDotNet.Main
     public enum ErrorCode
     {
         None = 0,
-        IoFailed = -1,
-        InvalidParam = -2,
-        AccessDenied = -3,
-        DeviceNotFound = -4,
-        NotFound = -5,
-        Busy = -6,
         IoTimedOut = -7,
-        Overflow = -8,
-        Pipe = -9,
-        Interrupted = -10,
-        InsufficientMemory = -11,
-        NotSupported = -12,
         SemTimedout = -13,
         IoCancelled = -14,
         UnknownError = -99

@@ -163,13 +163,11 @@ static void handle(const unsigned char *packet)
             const unsigned char *info = current.packets[0];
             send_record(&current, 1, info[0] == CMD_PRESET_INFO ? (info[2] << 8) | info[3] : 0);
         } else {
-            unsigned char empty[PACKET] = {CMD_PRESET_INFO};
-            unsigned char complete[PACKET] = {CMD_PRESET_DATA};
-            empty[36] = 1;
-            record r = {2};
-            memcpy(r.packets[0], empty, PACKET);
-            memcpy(r.packets[1], complete, PACKET);
-            send_record(&r, 1, 0);
+            static record empty; /* no preset yet: a nameless header and a data complete packet */
+            empty.count = 2;
+            empty.packets[0][0] = CMD_PRESET_INFO;
+            empty.packets[1][0] = CMD_PRESET_DATA;
+            send_record(&empty, 1, 0);
         }
         break;
     }
@@ -182,8 +180,6 @@ static void handle(const unsigned char *packet)
         reply(answer);
     }
 }
-
-int hid_init(void) { return 0; }
 
 int hid_exit(void) { return 0; }
 
@@ -218,12 +214,10 @@ int hid_read_timeout(hid_device *device, unsigned char *data, size_t length, int
     if (!device)
         return -1;
     clock_gettime(CLOCK_REALTIME, &until);
-    until.tv_nsec += (long)(milliseconds < 0 ? 0 : milliseconds) * 1000000L;
+    until.tv_nsec += (long)milliseconds * 1000000L;
     until.tv_sec += until.tv_nsec / 1000000000L;
     until.tv_nsec %= 1000000000L;
     pthread_mutex_lock(&lock);
-    while (head == tail && milliseconds < 0)
-        pthread_cond_wait(&ready, &lock);
     while (head == tail && milliseconds > 0)
         if (pthread_cond_timedwait(&ready, &lock, &until) != 0)
             break;
@@ -234,11 +228,6 @@ int hid_read_timeout(hid_device *device, unsigned char *data, size_t length, int
     }
     pthread_mutex_unlock(&lock);
     return read;
-}
-
-int hid_read(hid_device *device, unsigned char *data, size_t length)
-{
-    return hid_read_timeout(device, data, length, -1);
 }
 
 /* The serial number, written as UTF-16 as the C# caller decodes it. */
