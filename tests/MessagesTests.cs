@@ -28,11 +28,14 @@ namespace Jalvavik.Fuse.Tests
             var preset = new Preset(PresetCapabilities.MustangFloorCapabilities) { UsbGain = 3, FxLoopStatus = true };
             preset.DlyModule = new FXModule(preset.Capabilities, FxDbDocFxTypes.DELAY, 0x16, 2);
             preset.SetFxParameter(FxDbDocFxTypes.DELAY, 2, 4321);
+            preset.SetFxParameter(FxDbDocFxTypes.AMPLIFIER, 1, 999);
             preset.FuseModule.Name = "Lead";
             preset.FirstExpressionModule.HeelSetting = 12;
             Preset back = RoundTrip(new LoadPresetMessage { Preset = preset }).Preset;
             Assert.Equal(preset.AsXmlDocument().ToString(), back.AsXmlDocument().ToString());
             Assert.Equal(4321, back.DlyModule.Parameters[2].ParameterValue);
+            Assert.Equal(preset.AmpModule.Parameters.Count, back.AmpModule.Parameters.Count);
+            Assert.Equal(999, back.AmpModule.Parameters[1].ParameterValue);
             Assert.Equal(12, back.FirstExpressionModule.HeelSetting);
 
             var item = preset.AsPresetListItem();
@@ -50,6 +53,9 @@ namespace Jalvavik.Fuse.Tests
             Assert.Equal(4321, effects.EffectPresets[0].FxModules[0].Parameters[2].ParameterValue);
 
             Assert.Equal(7, RoundTrip(new UsbGainMessage { UsbGain = 7 }).UsbGain);
+            Assert.True(RoundTrip(new SDCardStatusMessage { IsMounted = true }).IsMounted);
+            Assert.Equal(0.5, RoundTrip(new BandTrackDownloadProgressMessage { Progress = 0.5 }).Progress);
+            Assert.True(RoundTrip(new ImportFromPresetOnUIMessage { ImportBandSettings = true }).ImportBandSettings);
         }
     }
 }

@@ -79,6 +79,9 @@ namespace Jalvavik.Fuse.Messages
   [ProtoInclude(193, typeof(PresetModifiedMessage))]
   [ProtoInclude(194, typeof(FxLoopMessage))]
   [ProtoInclude(195, typeof(FactoryRestoreMessage))]
+  [ProtoInclude(196, typeof(SDCardStatusMessage))]
+  [ProtoInclude(197, typeof(BandTrackDownloadProgressMessage))]
+  [ProtoInclude(198, typeof(ImportFromPresetOnUIMessage))]
   public class BaseMessage
   {
   }

@@ -76,7 +76,7 @@ namespace Jalvavik.Fuse.GeneralUtil
             ProductId = 5,
             FxDbId = 7,
             DeviceName = "Mustang Floor V2",
-            PresetFilenamePrefix = "MF2",
+            PresetFilenamePrefix = "MF_",
             DefaultAmpId = 0x67,
             IsMustangFloor = true,
             AllowStorageOfBypassState = true,

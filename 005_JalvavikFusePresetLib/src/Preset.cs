@@ -20,6 +20,7 @@ namespace Jalvavik.Fuse.PresetLib
 	/// Container for all amp settings as they are defined in the FUSE file format.
 	/// </summary>
 	[DataContract]
+	[ProtoBuf.ProtoContract(SkipConstructor = true)]
 	public class Preset : Jalvavik.Fuse.GeneralUtil.Observable
 	{
         public const int MaxPresetNameLength = 32;
