@@ -83,6 +83,11 @@ namespace Jalvavik.Fuse.Example
             current = null;
             device.LoadPreset(slot);
             WaitFor(() => current != null);
+            if (current == null)
+            {
+                Console.Error.WriteLine("Loaded slot {0}, but the amp sent no current preset.", slot);
+                return;
+            }
             Console.Write("Loaded slot {0}, current ", slot);
             Print(current);
         }

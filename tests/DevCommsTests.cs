@@ -83,6 +83,13 @@ namespace Jalvavik.Fuse.Tests
             Assert.Equal(FirmwareUpdateState.WaitingForUserAmpOperations, device.CurrentFirmwareUpdateState);
             ((BaseDevice)device).CurrentFirmwareUpdateState = FirmwareUpdateState.NotUpdatingFirmware;
         }
+        [Fact]
+        public void TheExampleGoesOnWhenNoCurrentPresetArrives()
+        {
+            Environment.SetEnvironmentVariable("JALVAVIK_AMP_PID", "0x16");
+            Assert.Equal(0, Example.Program.Main(new[] { "Mustang V2", "150" })); // the stand-in amp has no slot 150
+        }
+
         private class Recorder : ICommunicationLayer
         {
             public string SerialNumber { get { return "TEST"; } }
@@ -134,6 +141,18 @@ namespace Jalvavik.Fuse.Tests
             device.SavePresetToAmp(preset, "Lead", 3);
             Assert.Equal(new[] { "09" }, Written(device));
             Assert.Equal(new byte[] { 0x09, 0xC3, 3, 0, (byte)'L' }, Last.Take(5));
+            device.SavePresetToAmp(preset, "Ля", 3);
+            Written(device);
+            Assert.Equal(new byte[] { (byte)'?', (byte)'?', 0 }, Last.Skip(4).Take(3));
+            device.SendBandTrack(new BandModule { BandFileName = "Песня.mp3" });
+            byte[] path = ((MessageReportCommunication)device.FuseToAmpQueue.Dequeue()).CommunicationMessage;
+            Assert.Equal("?????.mp3", new BandTrackFilePathMessage(path).FileNameSegment);
+            Written(device);
+            var info = new PresetInfoMessage { Name = "Crunchy" };
+            var data = new PresetDataMessage { Name = "Crunchy" };
+            info.Name = data.Name = "Ля";
+            Assert.Equal("??", info.Name);
+            Assert.Equal("??", data.Name);
             device.LoadPreset(3);
             Assert.Equal(new[] { "13" }, Written(device));
             Assert.Equal(3, Last[2]);
@@ -220,6 +239,8 @@ namespace Jalvavik.Fuse.Tests
                 preset.ModModule = new FXModule(preset.Capabilities, FxDbDocFxTypes.MODULATION, 0x12, 1);
                 preset.WriteToFile(System.IO.Path.Combine(backup, slot.Number.ToString("D2") + "_" + slot.Name + ".fuse"));
             }
+            // a backup file renamed by hand still goes to the slot of its number
+            System.IO.File.Move(System.IO.Path.Combine(backup, "04_Lead.fuse"), System.IO.Path.Combine(backup, "04_Solo.fuse"));
 
             IDevice device = Find(0x16);
             var listed = new List<Preset>();
@@ -239,13 +260,17 @@ namespace Jalvavik.Fuse.Tests
         {
             var amp = new Recorder();
             var device = new Mustang345V2Device(amp, 0x16);
-            bool failed = false, settings = false, saved = false;
+            bool failed = false, settings = false, saved = false, writable = false;
             var updated = new List<Preset>();
             device.FirmwareUpdateFailed += (s, e) => failed = true;
             device.SystemSettingsReceived += (s, e) => settings = true;
             device.AmpSaveReceived += (s, e) => saved = true;
             device.UpdatePresetItem += (s, e) => updated.Add(e.CurrentPreset);
+            device.DriveStatusReceived += (s, e) => writable = e.Message.IsWritable;
             device.StartProcessing();
+
+            amp.Push(0x18, 0xC1, 0, 0, 0, 0, 0, 0, 0, 0, 0x10, 0); // 256 GiB in all, writable
+            WaitFor(() => writable);
 
             amp.Push(0x1C, 0xC1, (byte)PresetDataType.System);
             amp.Push(0x1C, 0xC1, (byte)PresetDataType.Save);

@@ -1017,6 +1017,7 @@ namespace Jalvavik.Fuse.DevComms
 
                     _logger.Debug("Eject exit Code: " + process.ExitCode);
                     _logger.Debug(output);
+                    process.Dispose();
 				}
 			}
 		}

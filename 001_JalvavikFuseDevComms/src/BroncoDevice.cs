@@ -161,7 +161,7 @@ namespace Jalvavik.Fuse.DevComms
                 try
                 {
                     var name_withoutext = Path.GetFileNameWithoutExtension(file.FullName).Remove(0, 3);
-                    if (prs.FuseModule.Name == name_withoutext)
+                    if (Path.GetFileNameWithoutExtension(file.FullName).Substring(0, 2).All(char.IsDigit))
                     {
                         var presetnumberstr = Path.GetFileNameWithoutExtension(file.FullName).Substring(0, 3);
                         prs.PresetNumber = Convert.ToByte(presetnumberstr.Remove(2, 1));
@@ -200,7 +200,7 @@ namespace Jalvavik.Fuse.DevComms
                 try
                 {
                     var name_withoutext = Path.GetFileNameWithoutExtension(file.FullName).Remove(0, 3);
-                    if (xDocument.Root.Attribute("Name").Value == name_withoutext)
+                    if (Path.GetFileNameWithoutExtension(file.FullName).Substring(0, 2).All(char.IsDigit))
                     {
                         var presetnumberstr = Path.GetFileNameWithoutExtension(file.FullName).Substring(0, 3);
                         EPnumber = Convert.ToByte(presetnumberstr.Remove(2, 1));

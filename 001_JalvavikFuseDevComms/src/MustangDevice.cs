@@ -458,7 +458,7 @@ namespace Jalvavik.Fuse.DevComms
                 string name = Path.GetFileNameWithoutExtension(file.FullName);
                 try
                 {
-                    if (preset.FuseModule.Name == name.Remove(0, 3))
+                    if (name.Substring(0, 2).All(char.IsDigit))
                     {
                         preset.PresetNumber = Convert.ToByte(name.Substring(0, 2));
                         preset.PresetFilePath = name.Substring(0, 2);

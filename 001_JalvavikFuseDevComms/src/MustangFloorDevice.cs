@@ -129,7 +129,7 @@ namespace Jalvavik.Fuse.DevComms
                 {
                     string fileName = System.IO.Path.GetFileNameWithoutExtension(fi.FullName).Remove(0, 3);
 
-                    if (p.FuseModule.Name == fileName)
+                    if (System.IO.Path.GetFileNameWithoutExtension(fi.FullName).Substring(0, 2).All(char.IsDigit))
                     {
                         string thisnum = System.IO.Path.GetFileNameWithoutExtension(fi.FullName).Substring(0, 3);
                         p.PresetNumber = Convert.ToByte(thisnum.Remove(2, 1));

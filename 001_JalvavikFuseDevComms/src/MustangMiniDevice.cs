@@ -112,7 +112,7 @@ namespace Jalvavik.Fuse.DevComms
                 {
                     var fileName = Path.GetFileNameWithoutExtension(file.FullName).Remove(0, 3);
 
-                    if (pdata.FuseModule.Name == fileName)
+                    if (Path.GetFileNameWithoutExtension(file.FullName).Substring(0, 2).All(char.IsDigit))
                     {
                         var presetNum = Path.GetFileNameWithoutExtension(file.FullName).Substring(0, 3);
                         pdata.PresetNumber = Convert.ToByte(presetNum.Remove(2, 1));
@@ -166,7 +166,7 @@ namespace Jalvavik.Fuse.DevComms
                 try
                 {
                     var fxfileName = Path.GetFileNameWithoutExtension(file.FullName).Remove(0, 3);
-                    if (fileContents.Root.Attribute("Name").Value == fxfileName)
+                    if (Path.GetFileNameWithoutExtension(file.FullName).Substring(0, 2).All(char.IsDigit))
                     {
                         var fxPresetPos = Path.GetFileNameWithoutExtension(file.FullName).Substring(0, 3);
                         fxPresetPosition = Convert.ToByte(fxPresetPos.Remove(2, 1));

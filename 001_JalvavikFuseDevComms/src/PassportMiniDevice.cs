@@ -116,8 +116,8 @@ namespace Jalvavik.Fuse.DevComms
                     string filename = Path.GetFileNameWithoutExtension(file.FullName).Remove(0, 3);
                                        
 
-                    // Compare with preset name
-                    if (preset.FuseModule.Name == filename)
+                    // Take the number from a numbered file name
+                    if (Path.GetFileNameWithoutExtension(file.FullName).Substring(0, 2).All(char.IsDigit))
                     {
                         string filenamePreNumberForNonUsb = Path.GetFileNameWithoutExtension(file.FullName).Substring(0, 3);
 
@@ -178,8 +178,8 @@ namespace Jalvavik.Fuse.DevComms
 
                     string filename = Path.GetFileNameWithoutExtension(file.FullName).Remove(0, 3);
 
-                    // Compare with preset name
-                    if (xmlFile.Root.Attribute("Name").Value == filename)
+                    // Take the number from a numbered file name
+                    if (Path.GetFileNameWithoutExtension(file.FullName).Substring(0, 2).All(char.IsDigit))
                     {
                         string filenamePreNumberForNonUsb = Path.GetFileNameWithoutExtension(file.FullName).Substring(0, 3);
                       

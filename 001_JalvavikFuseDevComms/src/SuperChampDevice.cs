@@ -1,6 +1,7 @@
 using System;
 using System.Xml.Linq;
 using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using Jalvavik.Fuse.DevComms.Messages;
 using Jalvavik.Fuse.PresetLib;
@@ -240,7 +241,7 @@ namespace Jalvavik.Fuse.DevComms
                 try
                 {
                     string presetFilenameAndName = System.IO.Path.GetFileNameWithoutExtension(fi.FullName).Remove(0, 3);
-                    if (ldDoc.Root.Attribute("Name").Value == presetFilenameAndName)
+                    if (System.IO.Path.GetFileNameWithoutExtension(fi.FullName).Substring(0, 2).All(char.IsDigit))
                     {
                         string substring = System.IO.Path.GetFileNameWithoutExtension(fi.FullName).Substring(0, 3);
                         presetNum = Convert.ToByte(substring.Remove(2, 1));
@@ -283,7 +284,7 @@ namespace Jalvavik.Fuse.DevComms
                 try
                 {
                     string presetFilenameAndName = System.IO.Path.GetFileNameWithoutExtension(fi.FullName).Remove(0, 3);
-                    if (ldDoc.Root.Attribute("Name").Value == presetFilenameAndName)
+                    if (System.IO.Path.GetFileNameWithoutExtension(fi.FullName).Substring(0, 2).All(char.IsDigit))
                     {
                         string substring = System.IO.Path.GetFileNameWithoutExtension(fi.FullName).Substring(0, 3);
                         presetNum = Convert.ToByte(substring.Remove(2, 1));

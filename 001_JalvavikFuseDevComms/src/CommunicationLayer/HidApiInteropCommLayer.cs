@@ -113,9 +113,12 @@ namespace Jalvavik.Fuse.DevComms.CommunicationLayer
 
         public void Close()
         {
-            AssertValidDev();
-            hid_close(_device);
-            _device = IntPtr.Zero;
+            lock (_locker)
+            {
+                AssertValidDev();
+                hid_close(_device);
+                _device = IntPtr.Zero;
+            }
         }
 
         public int ExitHidAPI()
@@ -303,12 +306,12 @@ namespace Jalvavik.Fuse.DevComms.CommunicationLayer
         /// <summary>
         /// Occurs when data has been received from the device. 
         /// </summary>
-        public event EventHandler<DataEventArgs> DataReceived;
+        public event EventHandler<DataEventArgs> DataReceived = delegate { };
 
         /// <summary>
         /// Occurs when the device has been disconnected. 
         /// </summary>
-        public event EventHandler Disconnected;
+        public event EventHandler Disconnected = delegate { };
 
         /// <summary>
         /// Start listening to the device for reports.

@@ -58,12 +58,14 @@ namespace Jalvavik.Fuse.DevComms.CommunicationLayer
                     {
                         Disconnect();
                         _logger.Debug("ClaimInterface {0:X} failed.", interfaceId);
+                        return;
                     }
                 }
                 else
                 {
                     Disconnect();
                     _logger.Debug("Failed to SetConfiguration.");
+                    return;
                 }
             }
 
@@ -138,12 +140,12 @@ namespace Jalvavik.Fuse.DevComms.CommunicationLayer
         /// <summary>
         /// Occurs when data has been received from the device. 
         /// </summary>
-        public event EventHandler<DataEventArgs> DataReceived;
+        public event EventHandler<DataEventArgs> DataReceived = delegate { };
 
         /// <summary>
         /// Occurs when the device has been disconnected. 
         /// </summary>
-        public event EventHandler Disconnected;
+        public event EventHandler Disconnected = delegate { };
 
         void UsbGlobals_UsbErrorEvent(object o, UsbError e)
         {
@@ -250,12 +252,12 @@ namespace Jalvavik.Fuse.DevComms.CommunicationLayer
             // Kill the read thread - we can't talk to the device anymore as we're going to tear it down soon.
             ContinueReadProcessing = false;
 
-            // Wait for the read thread to exit.
-            ReadThread.Join(2000);
+            // Wait for the read thread to exit (there is none when Init could not configure the device).
+            ReadThread?.Join(2000);
             _logger.Debug("Reader thread terminated.");
 
             // If the thread is still alive, kill it.  This normally will happen if we're not getting events from libusb.
-            if (ReadThread.IsAlive)
+            if (ReadThread != null && ReadThread.IsAlive)
             {
                 ReadThread.Abort();
                 _logger.Warn("Reader thread terminated with a vengeance.");

@@ -62,17 +62,17 @@ namespace Jalvavik.Fuse.DevComms.CommunicationLayer
             stream.WriteByte(0);
             stream.Write(data, 0, data.Length);
             bool success  = _usb.SpecifiedDevice.SendData(stream.ToArray());
-                return true;
+                return success;
         }
 
         /// <summary>
         /// Occurs when data has been received by the UsbLibrary. 
         /// </summary>
-        public event EventHandler<DataEventArgs> DataReceived;
+        public event EventHandler<DataEventArgs> DataReceived = delegate { };
         /// <summary>
         /// Occurs when the device has been disconnected. 
         /// </summary>
-        public event EventHandler Disconnected;
+        public event EventHandler Disconnected = delegate { };
 
         public void Start()
         {

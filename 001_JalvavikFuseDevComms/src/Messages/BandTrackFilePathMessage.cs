@@ -70,7 +70,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
 
                 for (var index = 0; index < fileNameBytes.Length; ++index)
                 {
-                    RawBytes[6 + index] = Convert.ToByte(fileNameBytes[index]);
+                    RawBytes[6 + index] = (byte)(fileNameBytes[index] > 0xFF ? '?' : fileNameBytes[index]);
                 }
             }
         }

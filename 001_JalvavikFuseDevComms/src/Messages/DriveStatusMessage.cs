@@ -42,7 +42,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
         /// </summary>
         public bool IsWritable
         {
-            get { return RawBytes[10] == 0; }
+            get { return RawBytes[11] == 0; }
         }        
     }
 }

@@ -39,7 +39,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
         {
             get
             {
-                return this.RawBytes.Skip(3).Take(56).ToArray();
+                return this.RawBytes.Skip(4).Take(56).ToArray();
             }
             set
             {

@@ -96,9 +96,10 @@ namespace Jalvavik.Fuse.DevComms.Messages
             {
                 char[] c = value.ToCharArray().Take(48).ToArray();
 
+                Array.Clear(this.RawBytes, 16, 48);
                 for (int i = 0; i < c.Length; ++i)
                 {
-                    this.RawBytes[16 + i] = Convert.ToByte(c[i]);
+                    this.RawBytes[16 + i] = (byte)(c[i] > 0xFF ? '?' : c[i]);
                 }
             }
         }

@@ -42,9 +42,10 @@ namespace Jalvavik.Fuse.DevComms.Messages
 			set
 			{
 				char[] valueChars = value.ToCharArray().Take( 32 ).ToArray();
+				Array.Clear( RawBytes, 4, 32 );
 				for( int i = 0; i < valueChars.Length; i++ )
 				{
-					RawBytes[4 + i] = Convert.ToByte( valueChars[i] );
+					RawBytes[4 + i] = (byte)( valueChars[i] > 0xFF ? '?' : valueChars[i] );
 				}
 			}
 		}

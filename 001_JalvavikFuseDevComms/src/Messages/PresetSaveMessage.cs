@@ -34,7 +34,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
 
 			set
 			{
-				byte[] valueBytes = value.ToCharArray().Take(32).Select(c => Convert.ToByte(c)).ToArray();
+				byte[] valueBytes = value.ToCharArray().Take(32).Select(c => (byte)(c > 0xFF ? '?' : c)).ToArray();
 				Array.Copy(valueBytes, 0, RawBytes, 4, valueBytes.Length);
 			}
 		}
