@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Jalvavik.Fuse.GeneralUtil;
 using Jalvavik.Fuse.SoldaTor;
 using Xunit;
@@ -17,6 +18,9 @@ namespace Jalvavik.Fuse.Tests
             Assert.Equal("On", DisplayStrings.dispFxParmEnum(ParamTypes.eFxParmTypeOffOn, 1));
             Assert.Equal("Off", DisplayStrings.dispFxParmEnum(ParamTypes.eFxParmTypeCabSim, 0));
             Assert.Equal(2, DisplayStrings.fxInfoParmQueryEnumListLength((uint)ParamTypes.eFxParmTypeOffOn));
+            int noOff = DisplayStrings.fxInfoParmQueryEnumListLength((uint)ParamTypes.eFxParmTypeLowMaxNoOff);
+            Assert.Equal(new[] { "Low", "Mid", "High", "Max" },
+                Enumerable.Range(0, noOff).Select(i => DisplayStrings.dispFxParmEnum(ParamTypes.eFxParmTypeLowMaxNoOff, (ushort)i)));
             Assert.Equal("None", DisplayStrings.dispFxParmEnum(ParamTypes.eFxParmTypePercent, 1));
             Assert.Equal("Rock & Roll", DisplayStrings.GetGenreDisplayName(Genre.RockAndRoll));
             Assert.Equal("None", DisplayStrings.GetGenreDisplayName((Genre)(-2)));
@@ -30,6 +34,10 @@ namespace Jalvavik.Fuse.Tests
             Assert.True(Directory.Exists(GlobalStrings.PresetFilesPath));
             Assert.Equal(Path.Combine(root, "Audio", "MIDI"), GlobalStrings.MidiFilesPath);
             Assert.True(Directory.Exists(GlobalStrings.MidiFilesPath));
+            GlobalStrings.FuseDocumentsPath = Path.Combine(root, "Moved");
+            Assert.Equal(Path.Combine(root, "Moved", "AmpData"), GlobalStrings.AmpFuseFilesPath);
+            GlobalStrings.FuseDocumentsPath = root;
+            Assert.Equal(Path.Combine(root, "AmpData"), GlobalStrings.AmpFuseFilesPath);
             Assert.Equal("<a b=\"R&amp;B's\"/>", GlobalStrings.FixDoubleEncodedXml("<a b=\"R&amp;amp;B&amp;apos;s\"/>"));
             Assert.Equal("<R&B>", CorrectStrings.UnEscapeXML("&lt;R&amp;B&gt;"));
             Assert.Equal("R&&B", CorrectStrings.DisplayAmpersand("R&B"));

@@ -12,9 +12,9 @@ namespace Jalvavik.Fuse.SoldaTor
 
             tmpString = tmpString.Replace("&lt;", "<");
             tmpString = tmpString.Replace("&gt;", ">");
-            tmpString = tmpString.Replace("&amp;", "&");
             tmpString = tmpString.Replace("&quot;", "\"");
             tmpString = tmpString.Replace("&apos;", "'");
+            tmpString = tmpString.Replace("&amp;", "&");
 
             return tmpString;
         }

@@ -123,12 +123,12 @@ public class DisplayStrings
                 return dispEnumCommon(iIndex, ToNameArray(LowMaxStrings), LowMaxStrings.Count);
             case GeneralUtil.ParamTypes.eFxParmTypeLowMaxNoOff:
             {
-                string[] names = new string[LowMaxNoOffStrings.Count];
+                string[] names = new string[LowMaxNoOffStrings.Count - 1];
                 for (int index = 1; index < LowMaxNoOffStrings.Count; index++)
                 {
                     names[index - 1] = LowMaxNoOffStrings[(LowMax)index];
                 }
-                return dispEnumCommon(iIndex, names, LowMaxNoOffStrings.Count);
+                return dispEnumCommon(iIndex, names, names.Length);
             }
             case GeneralUtil.ParamTypes.eFxParmTypeAmpGDECII:
                 return dispEnumCommon(iIndex, ToNameArray(AmpGDECIIStrings), AmpGDECIIStrings.Count);
@@ -198,7 +198,7 @@ public class DisplayStrings
             case GeneralUtil.ParamTypes.eFxParmTypeLowMax:
                 return LowMaxStrings.Count;
             case GeneralUtil.ParamTypes.eFxParmTypeLowMaxNoOff:
-                return LowMaxNoOffStrings.Count;
+                return LowMaxNoOffStrings.Count - 1;
             case GeneralUtil.ParamTypes.eFxParmTypeAmpGDECII:
                 return AmpGDECIIStrings.Count;
             case GeneralUtil.ParamTypes.eFxParmTypeGateThresh:

@@ -90,7 +90,12 @@ namespace Jalvavik.Fuse.SoldaTor
 		public static string FuseDocumentsPath
 		{
 			get { return getOrCreatePath(jalvavikPath);}
-			set { jalvavikPath = value; }
+			set {
+				jalvavikPath = value;
+				// the sub-folders lie under the new path from now on
+				_ampFuseFiles = _backupPath = _audioDirectory = _midiDirectory = _digitalAudioDir = null;
+				_presetsDirectory = _updatesDirectory = _updateArchivesDirectory = null;
+			}
 		}
 
 		public static string AmpFuseFilesPath
