@@ -179,6 +179,8 @@ namespace Jalvavik.Fuse.PresetLib
                 return;
             }
 
+            // load the defaults (min, mind, step, etc.), then what the file holds
+            LoadDefaults();
             NumberOfParameters = (byte)paramList.Count();
 
             IsActivated = Capabilities.AllowStorageOfBypassState ? Convert.ToBoolean(Convert.ToByte(fxModule.Attribute("BypassState").Value)) : true;
@@ -195,8 +197,6 @@ namespace Jalvavik.Fuse.PresetLib
                 BypassMode = 1;
             }
 
-            // load the defaults (min, mind, step, etc.)
-            LoadDefaults();
             for (int j = 0; j < NumberOfParameters; j++)
             {
                 Parameters[j] = new FxParameter(Capabilities, FxType, FxId, paramList[j]);

@@ -124,7 +124,7 @@ namespace Jalvavik.Fuse.PresetLib
                 case ParamTypes.eFxParmTypeThirdDlyMsTime:
                     min    = FxInfoGDECParmQueryEnumMin(ParameterType);
                     length = FxInfoGDECParmQueryEnumListLength(ParameterType);
-                    if (ParameterValue >= min && ParameterValue <= length)
+                    if (ParameterValue >= min && ParameterValue < length)
                     {
                         double t = ((double)(ParameterValue - min + 1) / (double)(length - min));
                         ParameterValue = (ushort)(t * 0xFFFF);
@@ -171,7 +171,7 @@ namespace Jalvavik.Fuse.PresetLib
             get
             {
                 var param = FindParam();
-                return param.Name8;
+                return param == null ? string.Empty : param.Name8;
             }
         }
 
@@ -201,7 +201,7 @@ namespace Jalvavik.Fuse.PresetLib
                         //    case index value, then case to ms 
                         min      = FxInfoGDECParmQueryEnumMin(ParameterType);
                         length   = FxInfoGDECParmQueryEnumListLength(ParameterType) - 1;
-                        return (ushort)(min + ((length - min) * (ParameterValue/(double)0xFFFF)));
+                        return (ushort)Math.Round(min + ((length - min) * (ParameterValue/(double)0xFFFF)));
                 }
             }
             return ParameterValue;

@@ -45,7 +45,7 @@ namespace Jalvavik.Fuse.PresetLib
         {
             mediaLibraryItem.Author = this.Author;
             mediaLibraryItem.Description = this.Description;
-            mediaLibraryItem.Genres = this.Genres;
+            mediaLibraryItem.Genres = this.Genres == null ? null : new List<Genre>(this.Genres);
             mediaLibraryItem.Location = this.Location;
             mediaLibraryItem.Name = this.Name;
             mediaLibraryItem.Path = this.Path;

@@ -74,8 +74,8 @@ namespace Jalvavik.Fuse.PresetLib
                 PedalMode = (ExpressionPedalMode)Convert.ToUInt16((string)fromFileInput.Attribute("PedalMode").Value);
                 BypassEffectWhenVolumeMode = Convert.ToBoolean(Convert.ToUInt16((string)fromFileInput.Attribute("BypassEffectWhenVolumeMode").Value));
 
-                VolumeSwitchRevert = (ExpVolumeSwitchRevertParameter)Convert.ToUInt16((string)fromFileInput.Attribute("VolumeSwitchRevert").Value);
-                DefaultPedalState = (DefaultPedalStates)Convert.ToUInt16((string)fromFileInput.Attribute("DefaultPedalState").Value);
+                VolumeSwitchRevert = (ExpVolumeSwitchRevertParameter)(fromFileInput.Attribute("VolumeSwitchRevert") != null ? Convert.ToUInt16((string)fromFileInput.Attribute("VolumeSwitchRevert").Value) : 0);
+                DefaultPedalState = (DefaultPedalStates)(fromFileInput.Attribute("DefaultPedalState") != null ? Convert.ToUInt16((string)fromFileInput.Attribute("DefaultPedalState").Value) : 0);
             }
         }
 
@@ -174,8 +174,8 @@ namespace Jalvavik.Fuse.PresetLib
         public FUSEModule(List<byte[]> fromAmpInput)
         {
             string accumulatedString = string.Empty;
-            var givenName = Name; // Don't allow amp module name to overwrite given name.
             CreateDefaultFuseModule();
+            var givenName = Name; // Don't allow amp module name to overwrite given name.
             foreach (byte[] infile in fromAmpInput)
             {
                 if (infile[0] == 21 && Convert.ToBoolean(infile[2]))

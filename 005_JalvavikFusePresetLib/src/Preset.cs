@@ -1067,7 +1067,7 @@ namespace Jalvavik.Fuse.PresetLib
             this.FuseModule = new FUSEModule(fuseFileInfo);
             if(fuseFileInfo.Nodes().Count() == 0)
             {
-                WriteToFile(PresetFilePath); // this is an in place migration for older Fuse 2 presets
+                WasDirty = true; // an in place migration for older Fuse 2 presets, written once the preset is loaded
             }
         }
 

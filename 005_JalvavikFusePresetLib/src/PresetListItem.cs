@@ -63,7 +63,7 @@ namespace Jalvavik.Fuse.PresetLib {
         /// <param name="libraryItem">the preset item to copy into.</param>
         public void CopyInto(PresetListItem libraryItem) {
             libraryItem.ProductId = ProductId;
-            libraryItem.Tags = Tags;
+            libraryItem.Tags = Tags == null ? null : new List<string>(Tags);
             libraryItem.PresetType = PresetType;
 
             base.CopyInto(libraryItem);
