@@ -6,7 +6,7 @@ namespace Jalvavik.Fuse.DevComms
         {
         }
 
-        private byte[] communicationMessage = new byte[64];
+        private byte[] communicationMessage = new byte[GeneralUtil.HIDConstants.HID_MAX_PACKET_SIZE];
 
         public MessageStatus Status { get { return status; } set { status = value; } }
         public byte[] CommunicationMessage { get { return communicationMessage; } set { communicationMessage = value; } }

@@ -9,9 +9,9 @@ namespace Jalvavik.Fuse.DevComms.Messages
         {
         }
 
-        public BackupMessage() : base(20)
+        public BackupMessage() : base(HIDConstants.HID_CMD_BACKUP_RESTORE)
         {
-            Flags = 1;
+            Flags = HIDConstants.HID_FLAG_ISCMD;
         }
 
         /// <summary>

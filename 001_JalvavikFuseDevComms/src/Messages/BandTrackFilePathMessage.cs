@@ -15,9 +15,9 @@ namespace Jalvavik.Fuse.DevComms.Messages
         }
 
         public BandTrackFilePathMessage()
-            : base(18)
+            : base(HIDConstants.HID_CMD_BAND_FILEPATH)
         {
-            Flags = 3;
+            Flags = HIDConstants.HID_FLAG_ISCMD | HIDConstants.HID_FLAG_DOACK;
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
         /// </summary>
         public bool IsCurrentBandTrack
         {
-            get { return (RawBytes[3] != 0) ? true : false; }
+            get { return RawBytes[3] != 0; }
             set { RawBytes[3] = Convert.ToByte(value); }
         }
 
@@ -104,12 +104,12 @@ namespace Jalvavik.Fuse.DevComms.Messages
                     }
 
                     //if first packet
-                    bool start = (i == 0) ? true : false;                    
+                    bool start = i == 0;                    
 
                     yield return new BandTrackFilePathMessage
                         {
                             IsStartOfPacket = start,
-                            IsEndOfPacket = (i == packetCount - 1) ? true : false,
+                            IsEndOfPacket = i == packetCount - 1,
                             FileLocation = bandModule.BandPathLocation,
                             IsCurrentBandTrack = true,
                             Delete = false,

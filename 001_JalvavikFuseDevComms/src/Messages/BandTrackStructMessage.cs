@@ -11,9 +11,9 @@ namespace Jalvavik.Fuse.DevComms.Messages
         }
 
         public BandTrackStructMessage(BandModule bandTrack)
-            : base(17)
+            : base(HIDConstants.HID_CMD_BAND_STRUCT)
         {
-            Flags = 1 | 2 | 64 | 128; //isAckRequired | IsEnd | IsStart                                      
+            Flags = HIDConstants.HID_FLAG_SINGLE_MESSAGE_WITH_ACK; //isAckRequired | IsEnd | IsStart                                      
             BandType = bandTrack.BandType;
             RepeatType = bandTrack.RepeatType;
 

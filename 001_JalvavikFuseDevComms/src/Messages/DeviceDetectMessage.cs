@@ -1,13 +1,14 @@
 using System;
+using Jalvavik.Fuse.GeneralUtil;
 
 namespace Jalvavik.Fuse.DevComms.Messages
 {
     public class DeviceDetectMessage : DeviceMessage
     {
         public DeviceDetectMessage()
-            : base(0)
+            : base(HIDConstants.HID_CMD_DEVICE_DETECT)
         {            
-            Flags = 1 | 2 | 64 | 128;   //isAckRequired | IsEnd | IsStart                                  
+            Flags = HIDConstants.HID_FLAG_SINGLE_MESSAGE_WITH_ACK;   //isAckRequired | IsEnd | IsStart                                  
         }
     }
 }

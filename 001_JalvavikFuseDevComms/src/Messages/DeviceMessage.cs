@@ -1,4 +1,5 @@
 using System;
+using Jalvavik.Fuse.GeneralUtil;
 
 namespace Jalvavik.Fuse.DevComms.Messages
 {
@@ -14,7 +15,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
        
         public DeviceMessage(byte messageId)
         {
-            RawBytes = new byte[64];
+            RawBytes = new byte[HIDConstants.HID_MAX_PACKET_SIZE];
             MessageId = messageId;
         }
 
@@ -34,26 +35,26 @@ namespace Jalvavik.Fuse.DevComms.Messages
 
         public bool IsStartOfPacket
         {
-            get { return isFlagSet(0x40); }
-            set { setFlag(0x40, value); }
+            get { return isFlagSet(HIDConstants.HID_FLAG_SOP); }
+            set { setFlag(HIDConstants.HID_FLAG_SOP, value); }
         }
 
         public bool IsEndOfPacket
         {
-            get { return isFlagSet(0x80); }
-            set { setFlag(0x80, value); }
+            get { return isFlagSet(HIDConstants.HID_FLAG_EOP); }
+            set { setFlag(HIDConstants.HID_FLAG_EOP, value); }
         }
 
         public bool IsAckRequired
         {
-            get { return isFlagSet(0x02); }
-            set { setFlag(0x02, value); }
+            get { return isFlagSet(HIDConstants.HID_FLAG_DOACK); }
+            set { setFlag(HIDConstants.HID_FLAG_DOACK, value); }
         }
 
         public bool IsSecondaryResponseRequired
         {
-            get { return isFlagSet(0x04); }
-            set { setFlag(0x04, value); }
+            get { return isFlagSet(HIDConstants.HID_FLAG_2NDRSP); }
+            set { setFlag(HIDConstants.HID_FLAG_2NDRSP, value); }
         }
 
         public override string ToString()
@@ -63,8 +64,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
 
         private bool isFlagSet(byte flag)
         {
-            var tmp = Flags & flag;
-            return tmp > 0 ? true : false;
+            return (Flags & flag) > 0;
         }
 
         private void setFlag(byte flag, bool set)

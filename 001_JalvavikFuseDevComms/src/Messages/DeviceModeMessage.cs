@@ -11,9 +11,9 @@ namespace Jalvavik.Fuse.DevComms.Messages
         }
 
         public DeviceModeMessage()
-            : base(0x1F) //DEVICE_MODE
+            : base(HIDConstants.HID_CMD_CHANGE_DEVICE_MODE)
         {
-            Flags = 1;
+            Flags = HIDConstants.HID_FLAG_ISCMD;
         }
 
         /// <summary>

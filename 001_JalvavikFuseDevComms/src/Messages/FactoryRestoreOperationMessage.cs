@@ -1,12 +1,13 @@
 using System;
+using Jalvavik.Fuse.GeneralUtil;
 
 namespace Jalvavik.Fuse.DevComms.Messages
 {
     public class FactoryRestoreOperationMessage : DeviceMessage
     {
-        public FactoryRestoreOperationMessage() : base(34)
+        public FactoryRestoreOperationMessage() : base(HIDConstants.HID_CMD_FACTORY_RESTORE)
         {
-            Flags = 1 | 2 | 64 | 128;
+            Flags = HIDConstants.HID_FLAG_SINGLE_MESSAGE_WITH_ACK;
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Linq;
+using Jalvavik.Fuse.GeneralUtil;
 
 namespace Jalvavik.Fuse.DevComms.Messages
 {
@@ -7,9 +8,9 @@ namespace Jalvavik.Fuse.DevComms.Messages
     /// </summary>
     public class FileDataMessage:FuseDataMessage
     {
-        public FileDataMessage() : base(22)
+        public FileDataMessage() : base(HIDConstants.HID_CMD_FILE_DATA)
         {
-            Flags = 1 | 2; // acked
+            Flags = HIDConstants.HID_FLAG_ISCMD | HIDConstants.HID_FLAG_DOACK; // acked
         }
 
         public byte SegmentNumber

@@ -1,10 +1,12 @@
+using Jalvavik.Fuse.GeneralUtil;
+
 namespace Jalvavik.Fuse.DevComms.Messages
 {
     public class FileEndMessage:FuseDataMessage
     {
-        public FileEndMessage() : base(23)
+        public FileEndMessage() : base(HIDConstants.HID_CMD_FILE_END)
         {
-            Flags = 1 | 2 | 64 | 128;   //acked                        
+            Flags = HIDConstants.HID_FLAG_SINGLE_MESSAGE_WITH_ACK;   //acked                        
         }
     }
 }

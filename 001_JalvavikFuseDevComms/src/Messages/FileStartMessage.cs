@@ -1,13 +1,14 @@
 using System.Linq;
+using Jalvavik.Fuse.GeneralUtil;
 
 namespace Jalvavik.Fuse.DevComms.Messages
 {
     public class FileStartMessage : FuseDataMessage
     {
         public FileStartMessage()
-            : base(21)
+            : base(HIDConstants.HID_CMD_FILE_START)
         {
-            Flags = 3; // acked               
+            Flags = HIDConstants.HID_FLAG_ISCMD | HIDConstants.HID_FLAG_DOACK; // acked               
         }
 
         public string FileNameSegment

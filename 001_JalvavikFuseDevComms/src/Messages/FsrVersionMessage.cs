@@ -9,9 +9,9 @@ namespace Jalvavik.Fuse.DevComms.Messages
         {
         }
 
-        public FSRVersionMessage():base(30)
+        public FSRVersionMessage():base(HIDConstants.HID_CMD_FSR_VERSION)
         {
-            Flags = 1;
+            Flags = HIDConstants.HID_FLAG_ISCMD;
         }
 
         public byte VersionMajor

@@ -1,4 +1,5 @@
 using System;
+using Jalvavik.Fuse.GeneralUtil;
 
 namespace Jalvavik.Fuse.DevComms.Messages
 {
@@ -16,12 +17,12 @@ namespace Jalvavik.Fuse.DevComms.Messages
 
         public bool IsEndOfData
         {
-            get { return MessageId == 23; }
+            get { return MessageId == HIDConstants.HID_CMD_FILE_END; }
         }
 
         public bool IsStartOfData
         {
-            get { return MessageId == 21; }
+            get { return MessageId == HIDConstants.HID_CMD_FILE_START; }
         }
 
         public bool DataIsMissing

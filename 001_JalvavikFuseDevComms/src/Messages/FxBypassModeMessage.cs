@@ -1,12 +1,13 @@
 using Jalvavik.Fuse.PresetLib;
+using Jalvavik.Fuse.GeneralUtil;
 
 namespace Jalvavik.Fuse.DevComms.Messages
 {
     public class FxBypassModeMessage : DeviceMessage
     {
-        public FxBypassModeMessage() : base(32)
+        public FxBypassModeMessage() : base(HIDConstants.HID_CMD_BYPASS_MODE)
         {
-            Flags = 1 | 2 | 64 | 128; // acked                        
+            Flags = HIDConstants.HID_FLAG_SINGLE_MESSAGE_WITH_ACK; // acked                        
         }
 
         public ModuleDbType FxType

@@ -5,9 +5,9 @@ namespace Jalvavik.Fuse.DevComms.Messages
 {
     public class FxParamAdjustMessage : DeviceMessage
     {
-        public FxParamAdjustMessage() : base(5)
+        public FxParamAdjustMessage() : base(HIDConstants.HID_CMD_FXPARAM_ADJUST)
         {
-            Flags = 1 | 2 | 64 | 128; // acked                        
+            Flags = HIDConstants.HID_FLAG_SINGLE_MESSAGE_WITH_ACK; // acked                        
         }
 
         public FxParamAdjustMessage(byte[] bytes) : base(bytes)

@@ -1,3 +1,5 @@
+using Jalvavik.Fuse.GeneralUtil;
+
 namespace Jalvavik.Fuse.DevComms.Messages
 {
     /// <summary>
@@ -6,9 +8,9 @@ namespace Jalvavik.Fuse.DevComms.Messages
     public class FxPositionMessage : DeviceMessage
     {
         public FxPositionMessage()
-            : base(0x1B)
+            : base(HIDConstants.HID_CMD_FX_POSITION)
         {
-            Flags = 1 | 2 | 64 | 128;   //isAckRequired | IsEnd | IsStart                       
+            Flags = HIDConstants.HID_FLAG_SINGLE_MESSAGE_WITH_ACK;   //isAckRequired | IsEnd | IsStart                       
         }
 
         public FxPositionMessage(byte[] bytes) : base(bytes)

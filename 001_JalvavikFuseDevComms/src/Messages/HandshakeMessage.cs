@@ -12,7 +12,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
 
         public bool IsBackupRestoreRelated
         {
-            get { return RawBytes[2] == 20; }
+            get { return RawBytes[2] == HIDConstants.HID_CMD_BACKUP_RESTORE; }
         }
 
         public bool HasOkStatus
@@ -22,7 +22,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
 
         public bool HasFailedStatus
         {
-            get { return RawBytes[3] == 4; }
+            get { return RawBytes[3] == Convert.ToByte(HIDResponseStatus.Failed); }
         }
 
         public HIDResponseStatus Status
@@ -32,12 +32,12 @@ namespace Jalvavik.Fuse.DevComms.Messages
 
         public bool IsPresetSaveRelated
         {
-            get { return RawBytes[2] == 9; }
+            get { return RawBytes[2] == HIDConstants.HID_CMD_PRESET_SAVE; }
         }
 
         public bool IsDeviceDetectResponse
         {
-            get { return RawBytes[2] == 0; }
+            get { return RawBytes[2] == HIDConstants.HID_CMD_DEVICE_DETECT; }
         }
 
 
@@ -46,7 +46,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
         /// </summary>
         public bool IsFactoryRestoreResponse
         {
-            get { return RawBytes[2] == 34; }
+            get { return RawBytes[2] == HIDConstants.HID_CMD_FACTORY_RESTORE; }
         }
 
         /// <summary>
@@ -55,12 +55,12 @@ namespace Jalvavik.Fuse.DevComms.Messages
         /// </summary>
         public bool IsFirmwareUpdateEnd
         {
-            get { return RawBytes[2] == 4; }
+            get { return RawBytes[2] == HIDConstants.HID_CMD_UPDT_END; }
         }
 
         public bool IsPresetDataMessageRelated
         {
-            get { return RawBytes[2] == 28; }
+            get { return RawBytes[2] == HIDConstants.HID_CMD_PRESET_DATA; }
         }
         
 

@@ -11,9 +11,9 @@ namespace Jalvavik.Fuse.DevComms.Messages
         }
 
         public KnobPositionMessage()
-            : base(0x1D)
+            : base(HIDConstants.HID_CMD_KNOB_POSITION)
         {
-            Flags = 1;
+            Flags = HIDConstants.HID_FLAG_ISCMD;
         }
 
         /// <summary>

@@ -1,13 +1,14 @@
 using Jalvavik.Fuse.PresetLib;
+using Jalvavik.Fuse.GeneralUtil;
 
 namespace Jalvavik.Fuse.DevComms.Messages
 {
     public class LoadFxCompleteMessage : DeviceMessage
     {
         public LoadFxCompleteMessage(ModuleDbType fxType)
-            : base(7) //LOAD_FX_COMPLETE
+            : base(HIDConstants.HID_CMD_LOAD_FX_COMPLETE)
         {
-            Flags = 1 | 2 | 128; //acked                        
+            Flags = HIDConstants.HID_FLAG_ISCMD | HIDConstants.HID_FLAG_DOACK | HIDConstants.HID_FLAG_EOP; //acked                        
             FxType = fxType;
         }
 

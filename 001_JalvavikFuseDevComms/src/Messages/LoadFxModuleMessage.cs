@@ -11,9 +11,9 @@ namespace Jalvavik.Fuse.DevComms.Messages
         }
 
         public LoadFxModuleMessage(FXModule fxModule)
-            : base(6) //LOAD_FX_MODULE
+            : base(HIDConstants.HID_CMD_LOAD_FX)
         {
-            Flags = 1 | 2 | 64; //acked                        
+            Flags = HIDConstants.HID_FLAG_ISCMD | HIDConstants.HID_FLAG_DOACK | HIDConstants.HID_FLAG_SOP; //acked                        
             FxType = fxModule.FxType;
             FxId = fxModule.FxId;
 
@@ -38,8 +38,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
 
         public FXModule AsFxModule(PresetCapabilities capabilities)
         {
-            var result = new FXModule(capabilities, RawBytes);
-            return result;
+            return new FXModule(capabilities, RawBytes);
         }
 
         public ModuleDbType FxType

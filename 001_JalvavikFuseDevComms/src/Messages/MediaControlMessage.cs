@@ -6,9 +6,9 @@ namespace Jalvavik.Fuse.DevComms.Messages
     public class MediaControlMessage : DeviceMessage
     {
         public MediaControlMessage()
-            : base(16)
+            : base(HIDConstants.HID_CMD_MEDIA_CONTROL)
         {
-            Flags = 1 | 2 | 64 | 128;
+            Flags = HIDConstants.HID_FLAG_SINGLE_MESSAGE_WITH_ACK;
         }
 
         public PhraseSamplerButton Button

@@ -52,19 +52,19 @@ namespace Jalvavik.Fuse.DevComms.Messages
         {
             get
             {
-                return (byte[])this.RawBytes.Skip(4).Take(16).ToArray();
+                return this.RawBytes.Skip(4).Take(GeneralUtil.HIDConstants.HID_COMM_BUILDDATE_LEN).ToArray();
             }
             set
             {
                 for(int i=0;i<value.Length;i++)
                 {
-                    if(i<16)
+                    if(i<GeneralUtil.HIDConstants.HID_COMM_BUILDDATE_LEN)
                     {
                         this.RawBytes[4+i] = value[i];
                     }
                     else
                     {
-                        this.RawBytes[4+i] = (byte)0;
+                        this.RawBytes[4+i] = 0;
                     }
                 }                
             }
@@ -74,7 +74,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
         {
             get
             {
-                return this.RawBytes.Skip(20).Take(2).ToArray();
+                return this.RawBytes.Skip(20).Take(GeneralUtil.HIDConstants.HID_COMM_VERSION_INFO_LEN).ToArray();
             }
             set
             {
@@ -86,7 +86,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
                     }
                     else
                     {
-                        this.RawBytes[20 + i] = (byte)0;
+                        this.RawBytes[20 + i] = 0;
                     }                    
                 }
             }

@@ -11,8 +11,8 @@ namespace Jalvavik.Fuse.DevComms.Messages
 
 		public PresetDataUsbGainMessage()
 		{
-			Flags = (byte) 0b000000011;
-			DataType = (GeneralUtil.PresetDataType) GeneralUtil.PresetDataType.UsbAudio;
+			Flags = GeneralUtil.HIDConstants.HID_FLAG_ISCMD | GeneralUtil.HIDConstants.HID_FLAG_DOACK;
+			DataType = GeneralUtil.PresetDataType.UsbAudio;
 			ID = GeneralUtil.ControlID.GENERIC_1X;
 			IsCurrent = true;
 			IsModified = true;

@@ -15,7 +15,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
 		public PresetInfoMessage()
 			: base( (byte) MESSAGE_TYPE.PRESET_INFO )
 		{
-			Flags = 0b11000011;
+			Flags = HIDConstants.HID_FLAG_SINGLE_MESSAGE_WITH_ACK;
 		}
 
 		public UInt16 PresetNumber

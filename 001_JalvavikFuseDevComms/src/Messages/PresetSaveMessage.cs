@@ -8,7 +8,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
 	{
 		public PresetSaveMessage() : base((byte)MESSAGE_TYPE.PRESET_SAVE)
 		{
-			Flags = 0b11000011;
+			Flags = HIDConstants.HID_FLAG_SINGLE_MESSAGE_WITH_ACK;
 		}
 
 		public UInt16 PresetNumber

@@ -13,7 +13,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
 		public TunerControlMessage()
 			: base( (byte) MESSAGE_TYPE.TUNER_CONTROL )
 		{
-			Flags = 1;
+			Flags = HIDConstants.HID_FLAG_ISCMD;
 		}
 
 		public Boolean IsTunerOn

@@ -1,3 +1,5 @@
+using Jalvavik.Fuse.GeneralUtil;
+
 namespace Jalvavik.Fuse.DevComms.Messages
 {
 	public class VersionRequestMessage : DeviceMessage
@@ -5,7 +7,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
 		public VersionRequestMessage()
 			: base( (byte)MESSAGE_TYPE.VERSION_REQ )
 		{
-			Flags = (byte) 0b11000001;
+			Flags = HIDConstants.HID_FLAG_SINGLE_MESSAGE_NO_ACK;
 			RawBytes[2] = 0;
 		}
 	}

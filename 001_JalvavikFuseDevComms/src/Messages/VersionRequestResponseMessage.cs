@@ -10,7 +10,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
 		public VersionRequestResponseMessage()
 			: base( (byte)MESSAGE_TYPE.VERSION_RESP )
 		{
-			Flags = (byte)0b00000011;
+			Flags = HIDConstants.HID_FLAG_ISCMD | HIDConstants.HID_FLAG_DOACK;
 		}
 		
 		public VersionRequestResponseMessage( byte[] message )
@@ -35,10 +35,10 @@ namespace Jalvavik.Fuse.DevComms.Messages
 
 		public Byte[] BuildDate
 		{
-			get { return RawBytes.Skip( 4 ).Take( 16 ).ToArray(); }
+			get { return RawBytes.Skip( 4 ).Take( HIDConstants.HID_COMM_BUILDDATE_LEN ).ToArray(); }
 			set 
 			{ 
-				for( int i = 0; i < 16; i++ )
+				for( int i = 0; i < HIDConstants.HID_COMM_BUILDDATE_LEN; i++ )
 				{
 					if( i < value.Length )
 					{
