@@ -32,27 +32,27 @@ namespace Jalvavik.Fuse.DevComms
 		{
 			add
 			{
-				EventHandler<CurrentPresetEventArgs> _eventHandlerForPresetUpdate, tempHandler;
-				_eventHandlerForPresetUpdate = this._eventHandlerForPresetUpdate;
+				EventHandler<CurrentPresetEventArgs> currentHandler, tempHandler;
+				currentHandler = this._eventHandlerForPresetUpdate;
 				
 				do
 				{
-					tempHandler = _eventHandlerForPresetUpdate;
+					tempHandler = currentHandler;
 					EventHandler<CurrentPresetEventArgs> newHandler = (EventHandler<CurrentPresetEventArgs>)Delegate.Combine(tempHandler, value);
-					_eventHandlerForPresetUpdate = System.Threading.Interlocked.CompareExchange(ref this._eventHandlerForPresetUpdate, newHandler, tempHandler);
-				} while (_eventHandlerForPresetUpdate != tempHandler);
+					currentHandler = System.Threading.Interlocked.CompareExchange(ref this._eventHandlerForPresetUpdate, newHandler, tempHandler);
+				} while (currentHandler != tempHandler);
 			}
 			remove
 			{
-				EventHandler<CurrentPresetEventArgs> _eventHandlerForPresetUpdate, tempHandler;
-				_eventHandlerForPresetUpdate = this._eventHandlerForPresetUpdate;
+				EventHandler<CurrentPresetEventArgs> currentHandler, tempHandler;
+				currentHandler = this._eventHandlerForPresetUpdate;
 				
 				do
 				{
-					tempHandler = _eventHandlerForPresetUpdate;
+					tempHandler = currentHandler;
 					EventHandler<CurrentPresetEventArgs> newHandler = (EventHandler<CurrentPresetEventArgs>)Delegate.Remove(tempHandler, value);
-					_eventHandlerForPresetUpdate = System.Threading.Interlocked.CompareExchange(ref this._eventHandlerForPresetUpdate, newHandler, tempHandler);
-				} while (_eventHandlerForPresetUpdate != tempHandler);
+					currentHandler = System.Threading.Interlocked.CompareExchange(ref this._eventHandlerForPresetUpdate, newHandler, tempHandler);
+				} while (currentHandler != tempHandler);
 			}
 		}
 

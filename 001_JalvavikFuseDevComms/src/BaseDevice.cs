@@ -819,7 +819,7 @@ namespace Jalvavik.Fuse.DevComms
 						lastParamAdjustMsg = null;
 					byte[] messageBytes = messageReport.CommunicationMessage;
 					_lastMessageSent = messageReport.CommunicationMessage;
-					if ((messageReport.CommunicationMessage[1] & 0x02) > 0)
+					if ((messageReport.CommunicationMessage[1] & HIDConstants.HID_FLAG_DOACK) > 0)
 					{
 						waitingForAck = true;
 						if (messageReport.CommunicationMessage[0] == 0)

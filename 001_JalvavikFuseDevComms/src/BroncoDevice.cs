@@ -36,27 +36,27 @@ namespace Jalvavik.Fuse.DevComms
 		{
 			add
 			{
-				EventHandler<CurrentPresetEventArgs> _eventHandlerForPresetUpdate, tempHandler;
-				_eventHandlerForPresetUpdate = this._eventHandlerForPresetUpdate;
+				EventHandler<CurrentPresetEventArgs> currentHandler, tempHandler;
+				currentHandler = this._eventHandlerForPresetUpdate;
 				
 				do
 				{
-					tempHandler = _eventHandlerForPresetUpdate;
+					tempHandler = currentHandler;
 					EventHandler<CurrentPresetEventArgs> newHandler = (EventHandler<CurrentPresetEventArgs>)Delegate.Combine(tempHandler, value);
-					_eventHandlerForPresetUpdate = System.Threading.Interlocked.CompareExchange(ref this._eventHandlerForPresetUpdate, newHandler, tempHandler);
-				} while (_eventHandlerForPresetUpdate != tempHandler);
+					currentHandler = System.Threading.Interlocked.CompareExchange(ref this._eventHandlerForPresetUpdate, newHandler, tempHandler);
+				} while (currentHandler != tempHandler);
 			}
 			remove
 			{
-				EventHandler<CurrentPresetEventArgs> _eventHandlerForPresetUpdate, tempHandler;
-				_eventHandlerForPresetUpdate = this._eventHandlerForPresetUpdate;
+				EventHandler<CurrentPresetEventArgs> currentHandler, tempHandler;
+				currentHandler = this._eventHandlerForPresetUpdate;
 				
 				do
 				{
-					tempHandler = _eventHandlerForPresetUpdate;
+					tempHandler = currentHandler;
 					EventHandler<CurrentPresetEventArgs> newHandler = (EventHandler<CurrentPresetEventArgs>)Delegate.Remove(tempHandler, value);
-					_eventHandlerForPresetUpdate = System.Threading.Interlocked.CompareExchange(ref this._eventHandlerForPresetUpdate, newHandler, tempHandler);
-				} while (_eventHandlerForPresetUpdate != tempHandler);
+					currentHandler = System.Threading.Interlocked.CompareExchange(ref this._eventHandlerForPresetUpdate, newHandler, tempHandler);
+				} while (currentHandler != tempHandler);
 			}
 		}
 
@@ -64,27 +64,27 @@ namespace Jalvavik.Fuse.DevComms
         {
             add
             {
-                EventHandler<EffectPresetInfoEventArgs> _eventHandlerForPresetUpdate, tempHandler;
-                _eventHandlerForPresetUpdate = this._eventHandlerForEffectPresetUpdate;
+                EventHandler<EffectPresetInfoEventArgs> currentHandler, tempHandler;
+                currentHandler = this._eventHandlerForEffectPresetUpdate;
 
                 do
                 {
-                    tempHandler = _eventHandlerForPresetUpdate;
+                    tempHandler = currentHandler;
                     EventHandler<EffectPresetInfoEventArgs> newHandler = (EventHandler<EffectPresetInfoEventArgs>)Delegate.Combine(tempHandler, value);
-                    _eventHandlerForPresetUpdate = System.Threading.Interlocked.CompareExchange(ref this._eventHandlerForEffectPresetUpdate, newHandler, tempHandler);
-                } while (_eventHandlerForPresetUpdate != tempHandler);
+                    currentHandler = System.Threading.Interlocked.CompareExchange(ref this._eventHandlerForEffectPresetUpdate, newHandler, tempHandler);
+                } while (currentHandler != tempHandler);
             }
             remove
             {
-                EventHandler<EffectPresetInfoEventArgs> _eventHandlerForPresetUpdate, tempHandler;
-                _eventHandlerForPresetUpdate = this._eventHandlerForEffectPresetUpdate;
+                EventHandler<EffectPresetInfoEventArgs> currentHandler, tempHandler;
+                currentHandler = this._eventHandlerForEffectPresetUpdate;
 
                 do
                 {
-                    tempHandler = _eventHandlerForPresetUpdate;
+                    tempHandler = currentHandler;
                     EventHandler<EffectPresetInfoEventArgs> newHandler = (EventHandler<EffectPresetInfoEventArgs>)Delegate.Remove(tempHandler, value);
-                    _eventHandlerForPresetUpdate = System.Threading.Interlocked.CompareExchange(ref this._eventHandlerForEffectPresetUpdate, newHandler, tempHandler);
-                } while (_eventHandlerForPresetUpdate != tempHandler);
+                    currentHandler = System.Threading.Interlocked.CompareExchange(ref this._eventHandlerForEffectPresetUpdate, newHandler, tempHandler);
+                } while (currentHandler != tempHandler);
             }
         }
 
@@ -139,7 +139,7 @@ namespace Jalvavik.Fuse.DevComms
             FileInfo[] Files = d.GetFiles("*.fuse"); //Getting fuse files
             QueueMessage(new BackupMessage()
             {
-                Flags = 0xc3,
+                Flags = HIDConstants.HID_FLAG_SINGLE_MESSAGE_WITH_ACK,
                 PresetNumber = 0,
                 Operation = BackupRestoreOperation.Reset,
                 IsForAllPresets = true
@@ -247,7 +247,7 @@ namespace Jalvavik.Fuse.DevComms
             var restoreSystemSettings = System.IO.File.ReadAllText(fileName);
             XDocument xrestore = XDocument.Parse(restoreSystemSettings);
             List<XElement> xQAList = xrestore.Root.Elements("QA").ToList<XElement>();
-            for (int j = 0; j < 16; j++)
+            for (int j = 0; j < HIDConstants.NUM_HID_QA_PRESETS; j++)
             {
                 message.RawBytes[j+16] = Convert.ToByte(xQAList[j].Value);
             }

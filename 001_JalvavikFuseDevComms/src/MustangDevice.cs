@@ -422,7 +422,7 @@ namespace Jalvavik.Fuse.DevComms
                     DataSegment = data.Skip(offset).Take(MaxFileDataSegment).ToArray()
                 });
             }
-            QueueMessage(new FuseDataMessage((byte)MessageReportType.PUD_FUSE_DATA_CLEAR) { Flags = 3, IsEndOfPacket = true });
+            QueueMessage(new FuseDataMessage((byte)MessageReportType.PUD_FUSE_DATA_CLEAR) { Flags = HIDConstants.HID_FLAG_ISCMD | HIDConstants.HID_FLAG_DOACK, IsEndOfPacket = true });
         }
 
         public override void SendBandTrack(BandModule bandModule)
@@ -440,7 +440,7 @@ namespace Jalvavik.Fuse.DevComms
         public override void SendRestore(string restorePath)
         {
             string backupPath = restorePath.Replace("Presets", "");
-            QueueMessage(new BackupMessage { Flags = 0xc3, PresetNumber = 0, Operation = BackupRestoreOperation.Start, IsForAllPresets = true }, 2000);
+            QueueMessage(new BackupMessage { Flags = HIDConstants.HID_FLAG_SINGLE_MESSAGE_WITH_ACK, PresetNumber = 0, Operation = BackupRestoreOperation.Start, IsForAllPresets = true }, 2000);
 
             foreach (FileInfo file in new DirectoryInfo(restorePath).GetFiles("*.fuse"))
             {

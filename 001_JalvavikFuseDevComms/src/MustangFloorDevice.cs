@@ -97,7 +97,7 @@ namespace Jalvavik.Fuse.DevComms
 
             //put us in trigger restore mode
             BackupMessage bm = new BackupMessage();
-            bm.Flags = 0xc3;
+            bm.Flags = HIDConstants.HID_FLAG_SINGLE_MESSAGE_WITH_ACK;
             bm.PresetNumber = 0;
             bm.Operation = BackupRestoreOperation.Start;
             bm.IsForAllPresets = true;
@@ -191,7 +191,7 @@ namespace Jalvavik.Fuse.DevComms
 
             List<XElement> lstAssignments = (z.Root.Elements("QA")).ToList();
 
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < HIDConstants.NUM_HID_QA_PRESETS; i++)
             {
                 pdm.RawBytes[i+16] = Convert.ToByte(lstAssignments.ElementAt(i).Value);
             }

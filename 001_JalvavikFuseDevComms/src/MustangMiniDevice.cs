@@ -88,7 +88,7 @@ namespace Jalvavik.Fuse.DevComms
             BackupMessage backupMessage;
             //Backup the existing Amp Preset on the Amp
             backupMessage = new BackupMessage();
-            backupMessage.Flags = 195;
+            backupMessage.Flags = HIDConstants.HID_FLAG_SINGLE_MESSAGE_WITH_ACK;
             backupMessage.PresetNumber = 0;
             backupMessage.Operation = BackupRestoreOperation.Backup;
             backupMessage.IsForAllPresets = true;
@@ -203,7 +203,7 @@ namespace Jalvavik.Fuse.DevComms
                 string fileData = File.ReadAllText(fileName);
                 XDocument searchArea = XDocument.Parse(fileData);
                 List<XElement> QAList = searchArea.Root.Elements("QA").ToList();
-                for (int i = 0; i < 16; i++)
+                for (int i = 0; i < HIDConstants.NUM_HID_QA_PRESETS; i++)
                 {
                     msg.RawBytes[i + 16] = Convert.ToByte(QAList[i].Value);
                 }

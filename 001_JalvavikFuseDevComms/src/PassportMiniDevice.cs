@@ -83,7 +83,7 @@ namespace Jalvavik.Fuse.DevComms
             FileInfo[] files = dirInfo.GetFiles(@"*.fuse");
 
             // send clear backup message
-            QueueMessage(new BackupMessage() { Flags = 0xc3, PresetNumber = 0, Operation = BackupRestoreOperation.Clear, IsForAllPresets = true }, 2000);
+            QueueMessage(new BackupMessage() { Flags = HIDConstants.HID_FLAG_SINGLE_MESSAGE_WITH_ACK, PresetNumber = 0, Operation = BackupRestoreOperation.Clear, IsForAllPresets = true }, 2000);
 
            
             
@@ -229,7 +229,7 @@ namespace Jalvavik.Fuse.DevComms
             string readText = File.ReadAllText(fileName);
             XDocument file = XDocument.Parse(readText);
             List<XElement> xd = file.Root.Elements("QA").ToList();
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < HIDConstants.NUM_HID_QA_PRESETS; i++)
             {
                 sysPresetMessage.RawBytes[16 + i] = Convert.ToByte(xd[i].Value);
             }

@@ -224,7 +224,7 @@ namespace Jalvavik.Fuse.DevComms
         
         public override void SendRestore(String rPath)
         {        
-            QueueMessage(new BackupMessage { Flags = 0xc3, PresetNumber = 0, Operation = BackupRestoreOperation.Restore, IsForAllPresets = true }, 2000);
+            QueueMessage(new BackupMessage { Flags = HIDConstants.HID_FLAG_SINGLE_MESSAGE_WITH_ACK, PresetNumber = 0, Operation = BackupRestoreOperation.Restore, IsForAllPresets = true }, 2000);
 
             //Read the Effect Knob 1:
             String knob1Path = Path.Combine(rPath, DeviceCapabilities.PresetKnob1);
@@ -328,28 +328,28 @@ namespace Jalvavik.Fuse.DevComms
         {
             add 
             {
-                EventHandler<CurrentPresetEventArgs> threads;
+                EventHandler<CurrentPresetEventArgs> oldHandler;
                 EventHandler<CurrentPresetEventArgs> newHandler;
 
                 do
                 {
-                    threads = UpdatePresetItemEventHandler;
-                    newHandler = (EventHandler<CurrentPresetEventArgs>)System.Delegate.Combine(threads, value);
+                    oldHandler = UpdatePresetItemEventHandler;
+                    newHandler = (EventHandler<CurrentPresetEventArgs>)System.Delegate.Combine(oldHandler, value);
                 }
-                while (threads != System.Threading.Interlocked.CompareExchange<EventHandler<CurrentPresetEventArgs>>(ref UpdatePresetItemEventHandler, newHandler, threads));
+                while (oldHandler != System.Threading.Interlocked.CompareExchange<EventHandler<CurrentPresetEventArgs>>(ref UpdatePresetItemEventHandler, newHandler, oldHandler));
             }
 
             remove 
             {
-                EventHandler<CurrentPresetEventArgs> threads;
+                EventHandler<CurrentPresetEventArgs> oldHandler;
                 EventHandler<CurrentPresetEventArgs> newHandler;
 
                 do
                 {
-                    threads = UpdatePresetItemEventHandler;
-                    newHandler = (EventHandler<CurrentPresetEventArgs>)System.Delegate.Remove(threads, value);
+                    oldHandler = UpdatePresetItemEventHandler;
+                    newHandler = (EventHandler<CurrentPresetEventArgs>)System.Delegate.Remove(oldHandler, value);
                 }
-                while (threads != System.Threading.Interlocked.CompareExchange<EventHandler<CurrentPresetEventArgs>>(ref UpdatePresetItemEventHandler, newHandler, threads));
+                while (oldHandler != System.Threading.Interlocked.CompareExchange<EventHandler<CurrentPresetEventArgs>>(ref UpdatePresetItemEventHandler, newHandler, oldHandler));
             }
         }
 
@@ -358,28 +358,28 @@ namespace Jalvavik.Fuse.DevComms
         {
             add
             {
-                EventHandler<EffectPresetInfoEventArgs> threads;
+                EventHandler<EffectPresetInfoEventArgs> oldHandler;
                 EventHandler<EffectPresetInfoEventArgs> newHandler;
 
                 do
                 {
-                    threads = UpdateFXPresetItemEventHandler;
-                    newHandler = (EventHandler<EffectPresetInfoEventArgs>)System.Delegate.Combine(threads, value);
+                    oldHandler = UpdateFXPresetItemEventHandler;
+                    newHandler = (EventHandler<EffectPresetInfoEventArgs>)System.Delegate.Combine(oldHandler, value);
                 }
-                while (threads != System.Threading.Interlocked.CompareExchange<EventHandler<EffectPresetInfoEventArgs>>(ref UpdateFXPresetItemEventHandler, newHandler, threads));
+                while (oldHandler != System.Threading.Interlocked.CompareExchange<EventHandler<EffectPresetInfoEventArgs>>(ref UpdateFXPresetItemEventHandler, newHandler, oldHandler));
             }
 
             remove
             {
-                EventHandler<EffectPresetInfoEventArgs> threads;
+                EventHandler<EffectPresetInfoEventArgs> oldHandler;
                 EventHandler<EffectPresetInfoEventArgs> newHandler;
 
                 do
                 {
-                    threads = UpdateFXPresetItemEventHandler;
-                    newHandler = (EventHandler<EffectPresetInfoEventArgs>)System.Delegate.Remove(threads, value);
+                    oldHandler = UpdateFXPresetItemEventHandler;
+                    newHandler = (EventHandler<EffectPresetInfoEventArgs>)System.Delegate.Remove(oldHandler, value);
                 }
-                while (threads != System.Threading.Interlocked.CompareExchange<EventHandler<EffectPresetInfoEventArgs>>(ref UpdateFXPresetItemEventHandler, newHandler, threads));
+                while (oldHandler != System.Threading.Interlocked.CompareExchange<EventHandler<EffectPresetInfoEventArgs>>(ref UpdateFXPresetItemEventHandler, newHandler, oldHandler));
             }
         }
     }

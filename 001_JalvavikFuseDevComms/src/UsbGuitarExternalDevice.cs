@@ -70,28 +70,28 @@ namespace Jalvavik.Fuse.DevComms
         {
             add
             {
-                EventHandler<CurrentPresetEventArgs> threads;
+                EventHandler<CurrentPresetEventArgs> oldHandler;
                 EventHandler<CurrentPresetEventArgs> newHandler;
 
                 do
                 {
-                    threads = UpdatePresetItemEventHandler;
-                    newHandler = (EventHandler<CurrentPresetEventArgs>)System.Delegate.Combine(threads, value);
+                    oldHandler = UpdatePresetItemEventHandler;
+                    newHandler = (EventHandler<CurrentPresetEventArgs>)System.Delegate.Combine(oldHandler, value);
                 }
-                while (threads != System.Threading.Interlocked.CompareExchange<EventHandler<CurrentPresetEventArgs>>(ref UpdatePresetItemEventHandler, newHandler, threads));
+                while (oldHandler != System.Threading.Interlocked.CompareExchange<EventHandler<CurrentPresetEventArgs>>(ref UpdatePresetItemEventHandler, newHandler, oldHandler));
             }
 
             remove
             {
-                EventHandler<CurrentPresetEventArgs> threads;
+                EventHandler<CurrentPresetEventArgs> oldHandler;
                 EventHandler<CurrentPresetEventArgs> newHandler;
 
                 do
                 {
-                    threads = UpdatePresetItemEventHandler;
-                    newHandler = (EventHandler<CurrentPresetEventArgs>)System.Delegate.Remove(threads, value);
+                    oldHandler = UpdatePresetItemEventHandler;
+                    newHandler = (EventHandler<CurrentPresetEventArgs>)System.Delegate.Remove(oldHandler, value);
                 }
-                while (threads != System.Threading.Interlocked.CompareExchange<EventHandler<CurrentPresetEventArgs>>(ref UpdatePresetItemEventHandler, newHandler, threads));
+                while (oldHandler != System.Threading.Interlocked.CompareExchange<EventHandler<CurrentPresetEventArgs>>(ref UpdatePresetItemEventHandler, newHandler, oldHandler));
             }
         }
     }

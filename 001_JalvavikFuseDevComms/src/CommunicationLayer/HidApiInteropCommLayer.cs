@@ -87,13 +87,13 @@ namespace Jalvavik.Fuse.DevComms.CommunicationLayer
         }
 
 
-        public void Open(ushort vid, ushort hid, string serial)
+        public void Open(ushort vid, ushort pid, string serial)
         {
             if (_device != IntPtr.Zero)
             {
                 throw new Exception("a device is already opened; close it first.");
             }
-            IntPtr nativeResult = hid_open(vid, hid, serial);
+            IntPtr nativeResult = hid_open(vid, pid, serial);
             _device = nativeResult;
         }
 
