@@ -155,7 +155,7 @@ namespace Jalvavik.Fuse.PresetLib
             FxType = Preset.FindModuleDbType(FxDbType);
 
             //00 for a fxtype amp, positions are defined for fx/mods/delays/reverbs
-            if ((FxDbDocFxTypes)FxDbType != FxDbDocFxTypes.AMPLIFIER)
+            if (FxDbType != FxDbDocFxTypes.AMPLIFIER)
             {
                 ModulePosition = Convert.ToInt32(fxModule.Attribute("POS").Value);
             }
@@ -166,7 +166,7 @@ namespace Jalvavik.Fuse.PresetLib
             //check in case we loaded an invalid module from and older preset
             if (Preset.FxDb.Product.First(p => p.ID == capabilities.FxDbId).GetModuleById(FxDbType).Module.FirstOrDefault(m => m.ID == FxId) == null)
             {
-                if ((FxDbDocFxTypes)FxDbType == FxDbDocFxTypes.AMPLIFIER)
+                if (FxDbType == FxDbDocFxTypes.AMPLIFIER)
                 {
                     //amp exception not in the amp DB, swap for an equivalent
                     FxId = Capabilities.GetEquivalentAmp(FxId);

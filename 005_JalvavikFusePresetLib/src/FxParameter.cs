@@ -45,7 +45,7 @@ namespace Jalvavik.Fuse.PresetLib
 
         public static String GetValueDisplayString(ParamTypes paramType, ushort value)
         {
-            Func<ParamTypes, ushort, string> getValueString = ((int)paramType < 128)
+            Func<ParamTypes, ushort, string> getValueString = (paramType < ParamTypes.eFxParmTypeEnumsBegin)
                                 ? (Func<ParamTypes, ushort, string>)DisplayStrings.dispFxParmValue
                                 : DisplayStrings.dispFxParmEnum;
             return getValueString(paramType, value);
@@ -126,7 +126,7 @@ namespace Jalvavik.Fuse.PresetLib
                     length = FxInfoGDECParmQueryEnumListLength(ParameterType);
                     if (ParameterValue >= min && ParameterValue < length)
                     {
-                        double t = ((double)(ParameterValue - min + 1) / (double)(length - min));
+                        double t = (double)(ParameterValue - min + 1) / (length - min);
                         ParameterValue = (ushort)(t * 0xFFFF);
                         return;
                     }
@@ -177,8 +177,7 @@ namespace Jalvavik.Fuse.PresetLib
 
         public string AsDisplayString()
         {
-            var result = string.Format("{0}: {1}", ParameterName, GetValueDisplayString(ParameterType, ParameterValue));
-            return result;
+            return string.Format("{0}: {1}", ParameterName, GetValueDisplayString(ParameterType, ParameterValue));
         }
 
         /// <summary>
@@ -187,7 +186,7 @@ namespace Jalvavik.Fuse.PresetLib
         /// <returns> ushort </returns>
         public ushort ConvertToMillisecondIfDelay()
         {
-            if (Capabilities.FxDbId == 10)
+            if (Capabilities.FxDbId == Preset.GdecFxDbId)
             {
                 int min = 0, length = 0;
                 switch (ParameterType)
@@ -209,7 +208,7 @@ namespace Jalvavik.Fuse.PresetLib
 
         public ushort ConvertTo16BitIfDelayTime()
         {
-            if (Capabilities.FxDbId == 10)
+            if (Capabilities.FxDbId == Preset.GdecFxDbId)
             {
                 int min = 0, length = 0;
                 switch (ParameterType)
@@ -222,10 +221,7 @@ namespace Jalvavik.Fuse.PresetLib
                         // its a delay type convert it from ms to 16bit
                         min = FxInfoGDECParmQueryEnumMin(ParameterType);
                         length = FxInfoGDECParmQueryEnumListLength(ParameterType) - 1;
-                        var val = (decimal)ParameterValue;
-                        var fmin = (decimal)min;
-                        var flen = (decimal)length;
-                        decimal result = (val - fmin) / (flen - fmin);
+                        decimal result = (ParameterValue - min) / (decimal)(length - min);
                         return (ushort)Decimal.Round(result * 65535M, 0);
                 }
             }

@@ -50,32 +50,32 @@ namespace Jalvavik.Fuse.PresetLib
 
         public ExpressionPedalModule(XElement fromFileInput)
         {
-            PedalIndex = fromFileInput.Attribute("PedalIndex") == null ? (ushort)0 : Convert.ToUInt16((string)fromFileInput.Attribute("PedalIndex").Value);
+            PedalIndex = fromFileInput.Attribute("PedalIndex") == null ? (ushort)0 : Convert.ToUInt16(fromFileInput.Attribute("PedalIndex").Value);
 
             if (PedalIndex == 0)
             {
                 // First pedal is a master ...
-                VolumeModeBehavior = (ExpressionPedalVolumeModeBehavior)Convert.ToUInt16((string)fromFileInput.Attribute("VolumeModeBehavior").Value);
-                ExpressionModeBehavior = (ExpressionPedalExpressionModeBehavior)Convert.ToUInt16((string)fromFileInput.Attribute("ExpressionModeBehavior").Value);
-                HeelSetting = Convert.ToUInt16((string)fromFileInput.Attribute("HeelSetting").Value);
-                ToeSetting = Convert.ToUInt16((string)fromFileInput.Attribute("ToeSetting").Value);
-                PedalMode = (ExpressionPedalMode)Convert.ToUInt16((string)fromFileInput.Attribute("PedalMode").Value);
-                BypassEffectWhenVolumeMode = Convert.ToBoolean(Convert.ToUInt16((string)fromFileInput.Attribute("BypassEffectWhenVolumeMode").Value));
-                VolumeSwitchRevert = (ExpVolumeSwitchRevertParameter)(fromFileInput.Attribute("VolumeSwitchRevert") != null ? Convert.ToUInt16((string)fromFileInput.Attribute("VolumeSwitchRevert").Value) : 0);
-                DefaultPedalState = (DefaultPedalStates)(fromFileInput.Attribute("DefaultPedalState") != null ? Convert.ToUInt16((string)fromFileInput.Attribute("DefaultPedalState").Value) : 0);
-                PedalOverrideState = (PedalOverrideStates)Convert.ToUInt16((string)fromFileInput.Attribute("PedalOverrideState").Value);
+                VolumeModeBehavior = (ExpressionPedalVolumeModeBehavior)Convert.ToUInt16(fromFileInput.Attribute("VolumeModeBehavior").Value);
+                ExpressionModeBehavior = (ExpressionPedalExpressionModeBehavior)Convert.ToUInt16(fromFileInput.Attribute("ExpressionModeBehavior").Value);
+                HeelSetting = Convert.ToUInt16(fromFileInput.Attribute("HeelSetting").Value);
+                ToeSetting = Convert.ToUInt16(fromFileInput.Attribute("ToeSetting").Value);
+                PedalMode = (ExpressionPedalMode)Convert.ToUInt16(fromFileInput.Attribute("PedalMode").Value);
+                BypassEffectWhenVolumeMode = Convert.ToBoolean(Convert.ToUInt16(fromFileInput.Attribute("BypassEffectWhenVolumeMode").Value));
+                VolumeSwitchRevert = (ExpVolumeSwitchRevertParameter)(fromFileInput.Attribute("VolumeSwitchRevert") != null ? Convert.ToUInt16(fromFileInput.Attribute("VolumeSwitchRevert").Value) : 0);
+                DefaultPedalState = (DefaultPedalStates)(fromFileInput.Attribute("DefaultPedalState") != null ? Convert.ToUInt16(fromFileInput.Attribute("DefaultPedalState").Value) : 0);
+                PedalOverrideState = (PedalOverrideStates)Convert.ToUInt16(fromFileInput.Attribute("PedalOverrideState").Value);
             }
             else if (PedalIndex == 1)
             {
                 // Second pedal is a slave, and will inherit certain parameters from its master ...
-                ExpressionModeBehavior = (ExpressionPedalExpressionModeBehavior)Convert.ToUInt16((string)fromFileInput.Attribute("ExpressionModeBehavior").Value);
-                HeelSetting = Convert.ToUInt16((string)fromFileInput.Attribute("HeelSetting").Value);
-                ToeSetting = Convert.ToUInt16((string)fromFileInput.Attribute("ToeSetting").Value);
-                PedalMode = (ExpressionPedalMode)Convert.ToUInt16((string)fromFileInput.Attribute("PedalMode").Value);
-                BypassEffectWhenVolumeMode = Convert.ToBoolean(Convert.ToUInt16((string)fromFileInput.Attribute("BypassEffectWhenVolumeMode").Value));
+                ExpressionModeBehavior = (ExpressionPedalExpressionModeBehavior)Convert.ToUInt16(fromFileInput.Attribute("ExpressionModeBehavior").Value);
+                HeelSetting = Convert.ToUInt16(fromFileInput.Attribute("HeelSetting").Value);
+                ToeSetting = Convert.ToUInt16(fromFileInput.Attribute("ToeSetting").Value);
+                PedalMode = (ExpressionPedalMode)Convert.ToUInt16(fromFileInput.Attribute("PedalMode").Value);
+                BypassEffectWhenVolumeMode = Convert.ToBoolean(Convert.ToUInt16(fromFileInput.Attribute("BypassEffectWhenVolumeMode").Value));
 
-                VolumeSwitchRevert = (ExpVolumeSwitchRevertParameter)(fromFileInput.Attribute("VolumeSwitchRevert") != null ? Convert.ToUInt16((string)fromFileInput.Attribute("VolumeSwitchRevert").Value) : 0);
-                DefaultPedalState = (DefaultPedalStates)(fromFileInput.Attribute("DefaultPedalState") != null ? Convert.ToUInt16((string)fromFileInput.Attribute("DefaultPedalState").Value) : 0);
+                VolumeSwitchRevert = (ExpVolumeSwitchRevertParameter)(fromFileInput.Attribute("VolumeSwitchRevert") != null ? Convert.ToUInt16(fromFileInput.Attribute("VolumeSwitchRevert").Value) : 0);
+                DefaultPedalState = (DefaultPedalStates)(fromFileInput.Attribute("DefaultPedalState") != null ? Convert.ToUInt16(fromFileInput.Attribute("DefaultPedalState").Value) : 0);
             }
         }
 
@@ -178,13 +178,13 @@ namespace Jalvavik.Fuse.PresetLib
             var givenName = Name; // Don't allow amp module name to overwrite given name.
             foreach (byte[] infile in fromAmpInput)
             {
-                if (infile[0] == 21 && Convert.ToBoolean(infile[2]))
+                if (infile[0] == HIDConstants.HID_CMD_FILE_START && Convert.ToBoolean(infile[2]))
                 {
                     // found end of preset command, we should stop parsing the amp input and return a default FUSE module
                     return;
                 }
 
-                if (infile[0] == 22)
+                if (infile[0] == HIDConstants.HID_CMD_FILE_DATA)
                 {
                     accumulatedString += Encoding.UTF8.GetString(infile, FILE_NAME_BEGIN_IN_MESSAGE, infile[3]);
                 }

@@ -801,17 +801,17 @@ namespace Jalvavik.Fuse.PresetLib
         /// <returns></returns>
         public static FxDbDocFxTypes FindFxDbDocFxType(ModuleDbType fxtype)
         {
-	        switch((int)fxtype)
+	        switch(fxtype)
 	        {
-	            case (int)ModuleDbType.eHidAmpType:
+	            case ModuleDbType.eHidAmpType:
 	                return FxDbDocFxTypes.AMPLIFIER;
-	            case (int)ModuleDbType.eHidStompType:
+	            case ModuleDbType.eHidStompType:
 	                return FxDbDocFxTypes.DISTORTION;
-	            case (int)ModuleDbType.eHidModType:
+	            case ModuleDbType.eHidModType:
 	                return FxDbDocFxTypes.MODULATION;
-	            case (int)ModuleDbType.eHidDlyType:
+	            case ModuleDbType.eHidDlyType:
 	                return FxDbDocFxTypes.DELAY;
-	            case (int)ModuleDbType.eHidRvbType:
+	            case ModuleDbType.eHidRvbType:
 	                return FxDbDocFxTypes.REVERB;
                 default:
                     return FxDbDocFxTypes.AMPLIFIER;

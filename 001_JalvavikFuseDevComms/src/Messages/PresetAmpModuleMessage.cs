@@ -134,7 +134,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
                     {
                         int x = i + 32;
                         
-                        if((int)fxParam.ParameterType < 128)
+                        if(fxParam.ParameterType < ParamTypes.eFxParmTypeEnumsBegin)
                         {
                             fxParam.ParameterValue = (ushort)(this.RawBytes[x] * 256);
                         }
@@ -204,7 +204,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
 
                     if (!changedParams.Contains(fxParam.ParameterIndex))
                     {                        
-                        if ((int)fxParam.ParameterType < 128)
+                        if (fxParam.ParameterType < ParamTypes.eFxParmTypeEnumsBegin)
                         {
                             if (i == 22)
                             {
@@ -249,7 +249,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
             for (byte i = 0; i < value.NumberOfParameters; ++i)
             {
                 int x = i + 32;
-                if (Convert.ToUInt16(value.Parameters[i].ParameterType) < 128)
+                if (value.Parameters[i].ParameterType < ParamTypes.eFxParmTypeEnumsBegin)
                 {
                     this.RawBytes[x] = Convert.ToByte((value.Parameters[i].ParameterValue) >> 8);
                 }

@@ -119,7 +119,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
                     {
                         int x = i + 32;
 
-                        if ((int)fxParam.ParameterType < 128)
+                        if (fxParam.ParameterType < ParamTypes.eFxParmTypeEnumsBegin)
                         {
                             fxParam.ParameterValue = (ushort)(this.RawBytes[x] * 256);
                         }
@@ -170,7 +170,7 @@ namespace Jalvavik.Fuse.DevComms.Messages
             //Check Fill all parameters
             for (int i = 0; i < value.NumberOfParameters; ++i)
             {
-                if (Convert.ToUInt16(value.Parameters[i].ParameterType) < 128)
+                if (value.Parameters[i].ParameterType < ParamTypes.eFxParmTypeEnumsBegin)
                 {
                     this.RawBytes[i + 32] = (byte)(value.Parameters[i].ParameterValue >> 8);
                 }
