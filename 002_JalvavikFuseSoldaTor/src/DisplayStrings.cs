@@ -677,12 +677,7 @@ public class DisplayStrings
         {
             if (tapers == null)
             {
-                tapers = new taperStruct[5];
-                tapers[0] = default(taperStruct);
-                tapers[1] = default(taperStruct);
-                tapers[2] = default(taperStruct);
-                tapers[3] = default(taperStruct);
-                tapers[4] = default(taperStruct);
+                tapers = new taperStruct[(int)taperTypes.NUM_TAPER_TYPES];
                 tapers[0].frA = FLOAT2FRAC32(0d);
                 tapers[0].frB = FLOAT2FRAC32(0.5);
                 tapers[0].frC = FLOAT2FRAC32(0d);
@@ -725,10 +720,6 @@ public class DisplayStrings
             if (pwSegments == null)
             {
                 pwSegments = new pwSegment[4];
-                pwSegments[0] = default(pwSegment);
-                pwSegments[1] = default(pwSegment);
-                pwSegments[2] = default(pwSegment);
-                pwSegments[3] = default(pwSegment);
                 pwSegments[0].iInMin = 0u;
                 pwSegments[0].iInMax = 5120u;
                 pwSegments[0].iOutMin = 3000u;

@@ -64,7 +64,7 @@ namespace Jalvavik.Fuse.GeneralUtil
         public const byte HID_FLAG_TBD3 = 0x20;
 
         public const byte HID_FLAG_SOP = 0x40; //  Start of packet
-        public const byte HID_FLAG_EOP = unchecked((byte) 0x80); //  End of packet
+        public const byte HID_FLAG_EOP = 0x80; //  End of packet
 
         // MACROS to process incoming HID packets
         public const byte HID_FLAG_SINGLE_MESSAGE_WITH_ACK = HID_FLAG_EOP | HID_FLAG_SOP | HID_FLAG_DOACK | HID_FLAG_ISCMD;
