@@ -50,7 +50,7 @@ namespace Jalvavik.Fuse.DevComms.CommunicationLayer
             {
                 if (_device.SetConfiguration(1))
                 {
-                    if ((_device as MonoUsbDevice).ClaimInterface(interfaceId))
+                    if (usbDevice.ClaimInterface(interfaceId))
                     {
                         _logger.Debug("**_______**____________**Connected to interface {0:X}", interfaceId);
                     }
