@@ -33,8 +33,8 @@ namespace Jalvavik.Fuse.DevComms.Messages
                 {
                     BypassEffectWhenVolumeMode = this.VolumeSwitchBehavior,
                     VolumeModeBehavior = this.VolumeAssignment,
-                    HeelSetting = (ushort)this.GenericHeel,
-                    ToeSetting = (ushort)this.GenericToe,
+                    HeelSetting = this.GenericHeel,
+                    ToeSetting = this.GenericToe,
                     PedalMode = this.GenericPedalMode,
                     ExpressionModeBehavior = this.GenericAssignmentType,
                     PedalIndex = this.PedalIndex,

@@ -158,9 +158,9 @@ namespace Jalvavik.Fuse.DevComms.Messages
 
             this.FxId = value.FxId;
             this.FxPos = value.ModulePosition;
-            this.ExpressionPedalIndex = (ushort)value.ExpressionPedalParameterIndex;
-            this.TapIndex = (ushort)value.TapParameterIndex;
-            this.BypassMode = (ushort)value.BypassMode;
+            this.ExpressionPedalIndex = value.ExpressionPedalParameterIndex;
+            this.TapIndex = value.TapParameterIndex;
+            this.BypassMode = value.BypassMode;
             this.BypassStatus = !(value.IsActivated);
 
             if (value.FxId == 0)
