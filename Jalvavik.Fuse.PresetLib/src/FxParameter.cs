@@ -200,7 +200,7 @@ namespace Jalvavik.Fuse.PresetLib
                         //    case index value, then case to ms 
                         min      = FxInfoGDECParmQueryEnumMin(ParameterType);
                         length   = FxInfoGDECParmQueryEnumListLength(ParameterType) - 1;
-                        return (ushort)Math.Round(min + ((length - min) * (ParameterValue/(double)0xFFFF)));
+                        return (ushort)(min + ((length - min) * (ParameterValue/(double)0xFFFF)));
                 }
             }
             return ParameterValue;
